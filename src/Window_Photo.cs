@@ -139,6 +139,7 @@ namespace HOF
                 else
                 {
                     m_TipGo.SetActive(true);
+                    m_WatchBtn.SetActive(false);
                 }
             }
         }

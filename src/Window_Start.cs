@@ -229,6 +229,7 @@ namespace HOF
 		{
 			var index = GameDataManager.LastMission + 1;
 			FileManager.DeleteFile("1_Mission");
+			GameDataManager.LastMission = index;
 			Btn_StartGame();
 		}
 
@@ -236,6 +237,7 @@ namespace HOF
         {
             var index = GameDataManager.LastMission - 1;
             FileManager.DeleteFile("1_Mission");
+            GameDataManager.LastMission = index;
             Btn_StartGame();
         }
 

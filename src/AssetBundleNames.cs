@@ -1,0 +1,10 @@
+/*
+ * The asset bundles the game loads from; each is a folder under Resources.
+ */
+namespace HOF
+{
+    public enum AssetBundleNames
+    {
+        textures,
+    }
+}

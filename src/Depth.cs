@@ -1,0 +1,11 @@
+/*
+ * Window layer (WindowBase.m_Depth).
+ */
+namespace HOF
+{
+    public enum Depth
+    {
+        Normal,
+        Top,
+    }
+}

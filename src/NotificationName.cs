@@ -1,0 +1,10 @@
+/*
+ * The messages NotificationCenter carries.
+ */
+namespace HOF
+{
+    public enum NotificationName
+    {
+        RefreshRedIcon,     // 刷新红点
+    }
+}

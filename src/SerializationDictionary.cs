@@ -1,0 +1,47 @@
+/*
+ * A dictionary in the form JsonUtility can write and read: two parallel lists of keys and values.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace HOF
+{
+    [Serializable]
+    public class SerializationDictionary<TKey, TValue>
+    {
+        [SerializeField]
+        List<TKey> keys = new List<TKey>();
+        [SerializeField]
+        List<TValue> values = new List<TValue>();
+
+        public SerializationDictionary()
+        {
+        }
+
+        public SerializationDictionary(Dictionary<TKey, TValue> dic)
+        {
+            keys = new List<TKey>(dic.Keys);
+            values = new List<TValue>(dic.Values);
+        }
+
+        public Dictionary<TKey, TValue> ToDictionary()
+        {
+            var dic = new Dictionary<TKey, TValue>();
+            if (keys == null || values == null)
+            {
+                return dic;
+            }
+            // 两个列表长度不一致时只取成对的部分
+            int count = Math.Min(keys.Count, values.Count);
+            for (int i = 0; i < count; i++)
+            {
+                if (keys[i] != null)
+                {
+                    dic[keys[i]] = values[i];
+                }
+            }
+            return dic;
+        }
+    }
+}

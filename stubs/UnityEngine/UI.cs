@@ -1,0 +1,43 @@
+// Plain stand-in for Unity's engine (no rendering): the UI components of UnityEngine.UI, whose
+// state is only kept (and shown by Engine.Dump), and an empty UnityEngine.SceneManagement.
+using UnityEngine;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+
+        /// <summary>sizeDelta = the sprite's size.</summary>
+        public void SetNativeSize()
+        {
+            if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.textureRect.width, sprite.textureRect.height);
+        }
+    }
+
+    public class Scrollbar : Behaviour
+    {
+        public float size = 0.2f;
+    }
+
+    public class InputField : Behaviour
+    {
+        public string text = "";
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public class SceneManager { }
+}
