@@ -42,20 +42,7 @@ namespace HOF
         {
             if (m_AchieveList == null)
             {
-                m_AchieveList = new List<AchievementData>();
-                TextAsset asset = Resources.Load<TextAsset>("Data/Achievement");
-                if (asset == null)
-                {
-                    Debug.LogError("成就表不存在：Data/Achievement");
-                }
-                else
-                {
-                    var table = JsonUtility.FromJson<AchievementTable>(asset.text);
-                    if (table != null && table.Achievements != null)
-                    {
-                        m_AchieveList = table.Achievements;
-                    }
-                }
+                m_AchieveList = JsonUtility.FromJson<AchievementTable>(Resources.Load<TextAsset>("Data/Achievement").text).Achievements;
             }
             return m_AchieveList;
         }

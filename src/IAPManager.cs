@@ -40,20 +40,7 @@ namespace HOF
             {
                 if (m_Items == null)
                 {
-                    m_Items = new List<IAPItem>();
-                    TextAsset asset = Resources.Load<TextAsset>("Data/IAPItem");
-                    if (asset == null)
-                    {
-                        Debug.LogError("商品表不存在：Data/IAPItem");
-                    }
-                    else
-                    {
-                        var table = JsonUtility.FromJson<IAPTable>(asset.text);
-                        if (table != null && table.Items != null)
-                        {
-                            m_Items = table.Items;
-                        }
-                    }
+                    m_Items = JsonUtility.FromJson<IAPTable>(Resources.Load<TextAsset>("Data/IAPItem").text).Items;
                 }
                 return m_Items;
             }

@@ -33,7 +33,8 @@ namespace UnityEngine.UI
 
     public class InputField : Behaviour
     {
-        public string text = "";
+        // A property, as in Unity, so that the Player can type into it (InputField.set_text).
+        public string text { get; set; } = "";
     }
 }
 
