@@ -220,7 +220,6 @@ namespace DG.Tweening
                 // First use, or the old host was destroyed (e.g. Engine.Reset): its tweens go with it.
                 s_Tweens.Clear();
                 var go = new GameObject("[DOTween]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
                 s_Host = go.AddComponent<TweenHost>();
             }
             s_Tweens.Add(t);

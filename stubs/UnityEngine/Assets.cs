@@ -9,10 +9,8 @@ namespace UnityEngine
 {
     public sealed class Sprite : Object
     {
-        public Rect textureRect { get; private set; }
-        public Rect rect { get { return textureRect; } }
+        public Rect textureRect { get; internal set; }
 
-        public static Sprite Create(string name, Rect textureRect) { return new Sprite { name = name, textureRect = textureRect }; }
     }
 
     public sealed class AudioClip : Object
@@ -51,7 +49,7 @@ namespace UnityEngine
                 byte[] b = File.ReadAllBytes(file);   // IHDR: width at 16, height at 20, big-endian
                 int w = b.Length >= 24 ? (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19] : 0;
                 int h = b.Length >= 24 ? (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23] : 0;
-                asset = Sprite.Create(Path.GetFileNameWithoutExtension(file), new Rect(0f, 0f, w, h));
+                asset = new Sprite { name = Path.GetFileNameWithoutExtension(file), textureRect = new Rect(0f, 0f, w, h) };
             }
             else if (systemTypeInstance == typeof(AudioClip) && (file = Find(path + ".wav")) != null)
             {
@@ -130,11 +128,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         /// <summary>Engine.FrameTime * timeScale, set at the start of each frame.</summary>
         public static float deltaTime { get; internal set; } = Engine.FrameTime;
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         /// <summary>Scaled time since the start (or the last Engine.Reset).</summary>
         public static float time { get { return (float)Engine.s_Time; } }
-        public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
-        public static int frameCount { get { return Engine.s_Frame; } }
     }
 
     public static class Screen
@@ -160,7 +155,6 @@ namespace UnityEngine
         }
 
         public static string version { get { return "1.0"; } }
-        public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
     }
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
-        internal static double s_Time, s_UnscaledTime;
+        internal static double s_Time;
         internal static int s_Frame;
         const double Eps = 1e-6;
 
@@ -42,7 +42,6 @@ namespace UnityEngine
             s_Frame++;
             Time.deltaTime = FrameTime * Time.timeScale;
             s_Time += Time.deltaTime;
-            s_UnscaledTime += FrameTime;
 
             var behaviours = new List<MonoBehaviour>();
             foreach (GameObject go in ActiveObjects())
@@ -111,7 +110,7 @@ namespace UnityEngine
             s_Roots.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
-            s_Time = s_UnscaledTime = 0;
+            s_Time = 0;
             s_Frame = 0;
             Time.timeScale = 1f;
             Time.deltaTime = FrameTime;
@@ -331,11 +330,6 @@ namespace UnityEngine
         {
             foreach (InvokeEntry inv in s_Invokes)
                 if (ReferenceEquals(inv.Owner, owner) && (name == null || inv.Name == name)) inv.Cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return s_Invokes.Exists(inv => !inv.Cancelled && ReferenceEquals(inv.Owner, owner) && inv.Name == name);
         }
     }
 }

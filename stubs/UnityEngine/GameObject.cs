@@ -83,26 +83,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>(false);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
-            foreach (Component c in go.m_Components)
-                if (c is T t && !c.m_Destroyed) list.Add(t);
-            foreach (Transform child in go.m_Transform.m_Children) Collect(child.m_GameObject, includeInactive, list);
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -164,17 +144,6 @@ namespace UnityEngine
             if (m_Parent == null) { Engine.MoveRoot(m_GameObject, index); return; }
             m_Parent.m_Children.Remove(this);
             m_Parent.m_Children.Insert(Math.Min(index, m_Parent.m_Children.Count), this);
-        }
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.m_Children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
         }
     }
 
