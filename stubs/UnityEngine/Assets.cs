@@ -93,7 +93,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class AudioSource : Behaviour
@@ -103,16 +102,13 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get { return m_State == PlayState.playing && clip != null; } }
         internal string State { get { return m_State.ToString(); } }
 
         public void Play() { m_State = PlayState.playing; }
         public void Pause() { if (m_State == PlayState.playing) m_State = PlayState.paused; }
         public void UnPause() { if (m_State == PlayState.paused) m_State = PlayState.playing; }
-        public void Stop() { m_State = PlayState.stopped; }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Console.WriteLine("Sound: " + clip.name); }
+        public void PlayOneShot(AudioClip clip) { if (clip != null) Console.WriteLine("Sound: " + clip.name); }
     }
 
     public static class Debug
