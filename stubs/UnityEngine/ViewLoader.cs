@@ -19,19 +19,10 @@ namespace UnityEngine
         internal static GameObject Instantiate(GameObject original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = original.m_View != null ? Build(original.m_View, 0) : CloneBlank(original);
+            if (original.m_View == null) throw new ArgumentException("Only views loaded with Resources.Load can be instantiated here.");
+            GameObject go = Build(original.m_View, 0);
             go.name = original.name;
             go.transform.SetParent(parent, false);   // into the scene: Awake/OnEnable now
-            return go;
-        }
-
-        static GameObject CloneBlank(GameObject src)
-        {
-            var go = new GameObject(src.name, true) { m_ActiveSelf = src.m_ActiveSelf };
-            foreach (Component c in src.m_Components)
-                if (!(c is Transform) && !c.m_Destroyed) go.AddComponent(c.GetType());
-            foreach (Transform child in src.transform.m_Children)
-                CloneBlank(child.m_GameObject).transform.SetParent(go.transform, false);
             return go;
         }
 
