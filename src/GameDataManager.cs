@@ -25,7 +25,7 @@ namespace HOF
         public static Dictionary<string, string> m_SettingDic = new Dictionary<string, string>();
 
         /// <summary>
-        /// 是否处于章节回顾中（不存档）
+        /// 是否处于章节回顾中（存档写到 Review_HOF_1_Mission{index}）
         /// </summary>
         public static bool IsReview;
 
@@ -44,8 +44,6 @@ namespace HOF
         public static void Init()
         {
             m_SettingDic = LoadDic(SettingFileName);
-            IsReview = false;
-            m_BadgeDataTemp.Clear();
             m_MissionDic = new Dictionary<string, string>();
             m_MissionFile = null;
         }

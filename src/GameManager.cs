@@ -14,8 +14,6 @@ namespace HOF
         void Awake()
         {
             Instance = this;
-            // 新开局，界面可点击
-            GameBase.CanUITouch = true;
 
             gameObject.AddComponent<WindowManager>();
             gameObject.AddComponent<SoundManager>();

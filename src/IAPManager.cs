@@ -66,12 +66,6 @@ namespace HOF
         public void BuyProduct(int ID, Action<bool, IAPItem> callback)
         {
             var item = GetIAPItemByID(ID);
-            if (item == null)
-            {
-                Debug.LogError("没有这个商品：" + ID);
-                callback?.Invoke(false, null);
-                return;
-            }
             ASCSDKInterface.Instance.Pay(ID, paid => callback?.Invoke(paid, item));
         }
     }

@@ -1,6 +1,6 @@
 /*
  * The game's texts by id, from the table Resources/Language/Language.txt (UTF-8, one
- * "id<TAB>text" a line; "\n" in a text is a line break). An unknown id is returned as it is.
+ * "id<TAB>text" a line). An unknown id is returned as it is.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,12 +29,6 @@ namespace HOF
         {
             m_Texts = new Dictionary<string, string>();
             TextAsset asset = Resources.Load<TextAsset>("Language/Language");
-            if (asset == null)
-            {
-                Debug.LogError("语言表不存在：Language/Language");
-                return;
-            }
-
             foreach (var line in asset.text.Split('\n'))
             {
                 int tab = line.IndexOf('\t');
@@ -42,8 +36,8 @@ namespace HOF
                 {
                     continue;
                 }
-                string id = line.Substring(0, tab).Trim().TrimStart('\uFEFF');
-                string text = line.Substring(tab + 1).TrimEnd('\r').Replace("\\n", "\n");
+                string id = line.Substring(0, tab).Trim();
+                string text = line.Substring(tab + 1);
                 m_Texts[id] = text;
             }
         }

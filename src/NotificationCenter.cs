@@ -47,17 +47,10 @@ namespace HOF
 
         public void PostNotification(NotificationName name, object data = null)
         {
-            // 用快照遍历，回调里增删监听不影响本次通知
-            foreach (var o in m_Observers.ToArray())
+            foreach (var o in m_Observers)
             {
                 if (o.m_Name != name)
                 {
-                    continue;
-                }
-                // 已销毁的物体不再通知
-                if (o.m_Target is UnityEngine.Object uo && uo == null)
-                {
-                    m_Observers.Remove(o);
                     continue;
                 }
                 o.m_Action?.Invoke(data);

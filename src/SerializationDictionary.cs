@@ -28,18 +28,9 @@ namespace HOF
         public Dictionary<TKey, TValue> ToDictionary()
         {
             var dic = new Dictionary<TKey, TValue>();
-            if (keys == null || values == null)
+            for (int i = 0; i < keys.Count; i++)
             {
-                return dic;
-            }
-            // 两个列表长度不一致时只取成对的部分
-            int count = Math.Min(keys.Count, values.Count);
-            for (int i = 0; i < count; i++)
-            {
-                if (keys[i] != null)
-                {
-                    dic[keys[i]] = values[i];
-                }
+                dic[keys[i]] = values[i];
             }
             return dic;
         }

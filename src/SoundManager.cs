@@ -1,9 +1,8 @@
 /*
  * Plays the background music and the sound effects on two AudioSources of its own object. Nothing
  * sounds while the sound setting (GameDataManager.IsOpenSound) is off. Clips come from
- * Resources/Sound/<name> and are kept once loaded.
+ * Resources/Sound/<name>.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace HOF
@@ -20,8 +19,6 @@ namespace HOF
         /// </summary>
         bool m_BGMStarted;
 
-        Dictionary<SoundName, AudioClip> m_Clips = new Dictionary<SoundName, AudioClip>();
-
         void Awake()
         {
             Instance = this;
@@ -31,12 +28,7 @@ namespace HOF
 
         AudioClip GetClip(SoundName name)
         {
-            if (!m_Clips.TryGetValue(name, out AudioClip clip) || clip == null)
-            {
-                clip = Resources.Load<AudioClip>("Sound/" + name);
-                m_Clips[name] = clip;
-            }
-            return clip;
+            return Resources.Load<AudioClip>("Sound/" + name);
         }
 
         public void PlayEffect(SoundName name)
