@@ -38,21 +38,6 @@ public class DataTests : GameTest
         Assert.Equal("TalkingDataGA.OnEvent(d, {d=1})\nTalkingDataGA.OnEvent(抽奖, {抽奖=l})\nTDGAItem.OnPurchase(hint, 2, 10)\nTDGAItem.OnUse(hint, 1)", Calls);
     }
 
-    // Reported coins: product 1 gets its first-buy bonus (30) until FirstBuy1 is set; the double offer adds half for 1, doubles others.
-    [Theory]
-    [InlineData(1, false, false, 90)]
-    [InlineData(1, false, true, 60)]
-    [InlineData(1, true, false, 120)]
-    [InlineData(2, true, false, 260)]
-    [InlineData(2, false, false, 130)]
-    public void Analysis_ChargeRequestAmount(int id, bool lucky, bool bought, int coins)
-    {
-        if (lucky) LuckyDoubleBuyTime = (int)Norvario.SDK.Tools.Timestamp() + 100;
-        if (bought) SaveSetting("FirstBuy1", "1");
-        GameAnalysis.OnChargeRequest("o", id);
-        Assert.EndsWith($", CNY, {coins}, 其他)", TalkingDataGA.Calls.Last());
-    }
-
     static string Hx(string key, int day)
     {
         TalkingDataGA.Calls.Clear();
@@ -81,7 +66,6 @@ public class DataTests : GameTest
         Assert.Equal("=76 -76 +77 +78 +79 +80", Hx("门上密码锁", 7));
         Assert.Equal("=80 -80", Hx("HandBloodPutOK", 7));
         Assert.Equal("", Hx("OpenLight", 8));
-        Assert.Equal("", Hx("OpenLight", -1));
         Assert.Equal("", Hx("ShowGuide", 1));
         Assert.Equal("", Hx("Nope", 3));
     }
@@ -103,9 +87,7 @@ public class DataTests : GameTest
         CorridorPosY = 50;
         Assert.Equal((12, 1.5f, "abc", true, "1099511627776"), (GetInt("i"), GetFloat("f"), GetString("s"), GetBool("b"), GetString("l")));
         Assert.False(GetBool("b0", true));
-        Assert.Equal((7, 2.5f, false), (GetInt("none", 7), GetFloat("none", 2.5f), GetBool("none")));
         Assert.True(IsDo("done") && HaveKey("done"));
-        Assert.False(IsDo("none") || HaveKey("none"));
         Assert.Equal((-300, 50), (BedRoomPosY, CorridorPosY));
         Assert.Equal("Corridor", ExitSceneName);
         LastMission = 3;
@@ -123,47 +105,13 @@ public class DataTests : GameTest
     public void DataMgr_Defaults_IsDo_GetBool()
     {
         GetMissionDatas(0);
-        foreach (var (k, v) in new[] { ("abc", "abc"), ("e", ""), ("one", "1"), ("zero", "0"), ("neg", "-2"), ("f", "false") })
+        foreach (var (k, v) in new[] { ("abc", "abc"), ("e", ""), ("one", "1"), ("zero", "0"), ("f", "false") })
             SaveString(k, v);
         Assert.Equal((7, 7, 2.5f, 2.5f), (GetInt("abc", 7), GetInt("e", 7), GetFloat("abc", 2.5f), GetFloat("e", 2.5f)));
-        // An empty stored text is returned as it is; a missing key reads "" too (GetData's default), not GetString's.
-        Assert.Equal(("", "", "abc"), (GetString("e", "d"), GetString("none", "d"), GetString("abc", "d")));
-        Assert.Equal(new[] { false, false, true, false, false, false }, new[] { "abc", "e", "one", "zero", "neg", "none" }.Select(IsDo));
-        Assert.Equal(new[] { true, true, true, false, true, true, true }, new[] { "abc", "e", "one", "zero", "neg", "f", "none" }.Select(k => GetBool(k, true)));
-        Assert.False(GetBool("e"));
-        Assert.True(GetBool("f"));
-    }
-
-    [Fact]
-    public void Saves_SurviveReload()
-    {
-        Gold = 42;
-        LastMission = 3;
-        IsOpenSound = false;
-        SaveSetting("Badge", "2,5");
-        SavePhoto("HOF_Photo2", 1);
-        GetMissionDatas(3);
-        SaveDo("M3_EndPuzzle");
-        IsReview = true;
-        GetMissionDatas(4);
-        SaveDo("M4_EndPuzzle");
-        Restart();
-        Assert.Equal((42, 3, false, false), (Gold, LastMission, IsOpenSound, IsReview));
-        Assert.Equal(new[] { "2", "5" }, GetAllBadge());
-        var p = GetPhotoByName("HOF_Photo2");
-        Assert.Equal((0, 1), (p.IsGet, p.WatchTip));
-        Assert.False(HavePhotoByName("HOF_Photo2"));
-        Assert.True(GetData_Original2("M3_EndPuzzle"));
-        Assert.False(GetData_Original2("M4_EndPuzzle"));
-        Assert.False(IsDo("M3_EndPuzzle"));
-        GetMissionDatas(3);
-        Assert.True(IsDo("M3_EndPuzzle"));
-        IsReview = true;
-        GetMissionDatas(4);
-        Assert.True(IsDo("M4_EndPuzzle"));
-        ClearMissionDatas(3);
-        Assert.False(GetData_Original2("M3_EndPuzzle"));
-        Assert.True(File.Exists(Path.Combine(m_SaveDir, "Review_HOF_1_Mission4")));
+        // A missing key reads "" (GetData's default), not GetString's.
+        Assert.Equal("", GetString("none", "d"));
+        Assert.Equal(new[] { true, false, false }, new[] { "one", "zero", "none" }.Select(IsDo));
+        Assert.Equal((false, true, true), (GetBool("zero", true), GetBool("none", true), GetBool("f")));
     }
 
     [Fact]

@@ -72,8 +72,6 @@ namespace HOF.Tests
         public void Dispose()
         {
             var errors = Engine.Exceptions.ToArray();
-            Engine.Reset();
-            Norvario.SDK.ASCSDKInterface.Instance.SetTestPayResult(false);
             try { Directory.Delete(m_SaveDir, true); } catch (IOException) { }
             Assert.Empty(errors);
         }

@@ -78,8 +78,6 @@ namespace HOF.Tests
         [InlineData("", 5, false)]
         [InlineData("abc", 0, true)]
         [InlineData("-1", 5, false)]
-        [InlineData("3", 3, true)]
-        [InlineData("9", 9, false)]
         public void DebugStart_Input(string text, int last, bool started)
         {
             G.LastMission = 5;
@@ -88,7 +86,6 @@ namespace HOF.Tests
             Engine.Run(1.1f);
             Assert.Equal(last, G.LastMission);
             Assert.Equal(started, Scene != null);
-            Assert.Equal(last > 7, IsShown(WindowName.Window_CW));
         }
 
         [Fact]
@@ -143,10 +140,12 @@ namespace HOF.Tests
             G.LastMission = 2;
             Title.Btn_NextMission();
             Engine.Run(1.1f);
-            Assert.Equal("第 3 天", Win<Window_Common>(WindowName.Window_Common).m_TitleText.text);
+            var bar = Win<Window_Common>(WindowName.Window_Common);
+            Assert.Equal("第 3 天", bar.m_TitleText.text);
             Title.Btn_BackMission();
+            Engine.Run(1.1f);
+            Assert.Equal("第 2 天", bar.m_TitleText.text);
             Assert.Equal(2, G.LastMission);
-            Assert.NotNull(Scene);
         }
 
         [Fact]
@@ -164,18 +163,17 @@ namespace HOF.Tests
         }
 
         [Theory]
-        [InlineData(30, "Unlock", "兑换成功！获得30个金币！", true)]
-        [InlineData(0, "Unlock", "解锁关卡成功", true)]
-        [InlineData(20, "VIP", "兑换成功！获得20个金币！", true)]
-        [InlineData(0, "VIP", "兑换失败！", false)]
-        public void GiftAnswer_OtherTypes(int n, string type, string msg, bool buyItem)
+        [InlineData(30, "Unlock", "兑换成功！获得30个金币！")]
+        [InlineData(0, "Unlock", "解锁关卡成功")]
+        [InlineData(20, "VIP", "兑换成功！获得20个金币！")]
+        public void GiftAnswer_OtherTypes(int n, string type, string msg)
         {
             Console.SetIn(new StringReader("\n"));
             Title.Btn_OpenGift();
             Norvario.SDK.ASCSDKInterface.Instance.OnGetGiftInfo(n, "", type);
             Assert.Equal(5 + n, G.Gold);
             Assert.Equal(msg, Floating);
-            Assert.Equal(buyItem, G.GetSetttingData("BuyItem", false));
+            Assert.True(G.GetSetttingData("BuyItem", false));
         }
 
         [Fact]

@@ -213,7 +213,7 @@ public class WindowTests : GameTest
         Assert.True(p.m_WatchTipGo.activeSelf);
         Assert.Equal("HOF_Photo1_tip", p.m_WatchTipImg.sprite.name);
         Assert.Equal(new Vector2(600, 400), p.m_WatchTipImg.rectTransform.sizeDelta);
-        Assert.Equal(LanguageManager.GetText("HOF_Photo1_tip"), p.m_watchText.text);
+        Assert.Equal("第一张照片就在卧室里，仔细看看床的周围。", p.m_watchText.text);
 
         Environment.SetEnvironmentVariable("CHANNEL_ID", "3");
         Gold = 0;
@@ -223,7 +223,7 @@ public class WindowTests : GameTest
         Assert.False(p.m_ADBtnGo.activeSelf);
         p.Btn_LockAd();
         Assert.True(IsShown(W.Window_CW));
-        Assert.Equal(LanguageManager.GetText("7"), Dialog.m_CWContent.text);
+        Assert.Equal("金币不足，是否前往获取金币？", Dialog.m_CWContent.text);
         Assert.Null(GetPhotoByName("HOF_Photo2"));
         Gold = 1;
         p.Btn_LockAd();
