@@ -132,6 +132,9 @@ public class WindowTests : GameTest
         var r = Win<Window_Review>(W.Window_Review);
         Assert.False(r.m_Images[1].gameObject.activeSelf);
         Pass(1);
+        IsReview = true; // a chapter passed only in a review save does not count
+        Pass(2);
+        IsReview = false;
         Title.Btn_LvReview();
         Assert.True(r.m_Images[1].gameObject.activeSelf);
         Assert.False(r.m_Images[0].gameObject.activeSelf || r.m_Images[2].gameObject.activeSelf);
