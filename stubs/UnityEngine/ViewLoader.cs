@@ -12,30 +12,24 @@ namespace UnityEngine
 {
     internal static class ViewLoader
     {
-        const int MaxDepth = 8;   // how deep left-out component fields make blank children
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
-        static int s_AssemblyCount;
 
         internal static GameObject Instantiate(GameObject original, Transform parent)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original.m_View == null) throw new ArgumentException("Only views loaded with Resources.Load can be instantiated here.");
-            GameObject go = Build(original.m_View, 0);
-            go.name = original.name;
+            GameObject go = Build(original.m_View);
             go.transform.SetParent(parent, false);   // into the scene: Awake/OnEnable now
             return go;
         }
 
         /// <summary>A detached GameObject from a view: each key other than name/active is a component.</summary>
-        static GameObject Build(JObject view, int depth, string defaultName = null)
+        static GameObject Build(JObject view, string defaultName = null)
         {
             var go = NewObject(view, defaultName, null);
             foreach (JProperty p in view.Properties())
             {
                 if (p.Name == "name" || p.Name == "active") continue;
-                Type t = FindComponentType(p.Name);
-                if (t == null) Debug.LogWarning("View " + go.name + ": no component type " + p.Name);
-                else AddAndFill(go, t, p.Value, depth);
+                Component c = go.AddComponent(FindComponentType(p.Name));
+                FillFields(c, (JObject)p.Value, go);
             }
             return go;
         }
@@ -48,70 +42,35 @@ namespace UnityEngine
             return go;
         }
 
-        static void AddAndFill(GameObject go, Type t, JToken value, int depth)
+        static void FillFields(object target, JObject values, GameObject owner)
         {
-            Component c = go.AddComponent(t);
-            FillComponent(c, value as JObject ?? new JObject(), depth, false);
-        }
-
-        /// <summary>Fills a component's fields; with extras (a component value on a child of its own),
-        /// "name"/"active" are the child's and a key naming a component type adds that component.</summary>
-        static void FillComponent(Component c, JObject values, int depth, bool extras)
-        {
-            HashSet<string> used = FillFields(c, values, c.m_GameObject, depth);
-            foreach (JProperty p in values.Properties())
-            {
-                if (used.Contains(p.Name)) continue;
-                if (p.Name == "enabled" && c is Behaviour b) { b.enabled = (bool)p.Value; continue; }
-                if (extras && (p.Name == "name" || p.Name == "active")) continue;
-                Type t = extras ? FindComponentType(p.Name) : null;
-                if (t != null) AddAndFill(c.m_GameObject, t, p.Value, depth);
-                else Debug.LogWarning("View " + c.name + ": " + c.GetType().Name + " has no serialized field " + p.Name);
-            }
-            if (c is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
-        }
-
-        static HashSet<string> FillFields(object target, JObject values, GameObject owner, int depth)
-        {
-            var used = new HashSet<string>();
             foreach (FieldInfo f in Serialization.Fields(target.GetType()))
             {
                 object current = f.GetValue(target);
                 if (values.TryGetValue(f.Name, out JToken token))
-                {
-                    used.Add(f.Name);
-                    f.SetValue(target, Read(f.FieldType, token, owner, f.Name, depth, current));
-                }
-                else f.SetValue(target, Default(f.FieldType, owner, f.Name, depth, current));
+                    f.SetValue(target, Read(f.FieldType, token, owner, f.Name, current));
+                else f.SetValue(target, Default(f.FieldType, owner, f.Name, current));
             }
-            return used;
         }
 
-        static object Read(Type t, JToken token, GameObject owner, string name, int depth, object current)
+        static object Read(Type t, JToken token, GameObject owner, string name, object current)
         {
-            if (token.Type == JTokenType.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(GameObject))
             {
-                GameObject go = Build(Expect<JObject>(token, name), depth + 1, name);
+                GameObject go = Build((JObject)token, name);
                 go.transform.SetParent(owner.transform, false);
                 return go;
             }
-            if (typeof(Component).IsAssignableFrom(t)) return ComponentChild(t, Expect<JObject>(token, name), owner, name, depth + 1);
-            if (typeof(Object).IsAssignableFrom(t))
-            {
-                string path = (string)token;
-                Object asset = Resources.Load(path, t);
-                if (asset == null) Debug.LogWarning("View: no " + t.Name + " at Resources/" + path);
-                return asset;
-            }
+            if (typeof(Component).IsAssignableFrom(t)) return ComponentChild(t, (JObject)token, owner, name);
+            if (typeof(Object).IsAssignableFrom(t)) return Resources.Load((string)token, t);
             Type element = t.IsArray ? t.GetElementType() : Serialization.ListElement(t);
             if (element != null)
             {
-                JArray items = Expect<JArray>(token, name);
+                JArray items = (JArray)token;
                 IList list = t.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(t);
                 for (int i = 0; i < items.Count; i++)
                 {
-                    object v = Read(element, items[i], owner, name + i, depth, null);
+                    object v = Read(element, items[i], owner, name + i, null);
                     if (t.IsArray) list[i] = v; else list.Add(v);
                 }
                 return list;
@@ -119,82 +78,50 @@ namespace UnityEngine
             if (Serialization.IsPlainClass(t))
             {
                 object obj = current ?? Activator.CreateInstance(t, true);
-                FillPlain(obj, Expect<JObject>(token, name), owner, depth + 1);
+                FillPlain(obj, (JObject)token, owner);
                 return obj;
             }
             return token.ToObject(t, JsonUtility.Serializer);
         }
 
         /// <summary>A left-out field: objects and components become blank active children named after
-        /// the field; arrays/lists empty, plain classes new; anything else keeps its initializer.</summary>
-        static object Default(Type t, GameObject owner, string name, int depth, object current)
+        /// the field; anything else keeps its initializer.</summary>
+        static object Default(Type t, GameObject owner, string name, object current)
         {
-            if (t == typeof(GameObject))
-                return depth >= MaxDepth ? null : NewObject(new JObject(), name, owner);
-            if (typeof(Component).IsAssignableFrom(t))
-                return depth >= MaxDepth || t.IsAbstract ? null : ComponentChild(t, new JObject(), owner, name, depth + 1);
-            if (typeof(Object).IsAssignableFrom(t)) return current;
-            if (current != null) { if (Serialization.IsPlainClass(t)) FillPlain(current, new JObject(), owner, depth + 1); return current; }
-            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            if (Serialization.ListElement(t) != null) return Activator.CreateInstance(t);
-            if (t == typeof(string)) return "";
-            if (Serialization.IsPlainClass(t) && depth < MaxDepth)
-            {
-                object obj = Activator.CreateInstance(t, true);
-                FillPlain(obj, new JObject(), owner, depth + 1);
-                return obj;
-            }
+            if (t == typeof(GameObject)) return NewObject(new JObject(), name, owner);
+            if (typeof(Component).IsAssignableFrom(t)) return ComponentChild(t, new JObject(), owner, name);
             return current;
         }
 
-        static Component ComponentChild(Type t, JObject values, GameObject owner, string name, int depth)
+        static Component ComponentChild(Type t, JObject values, GameObject owner, string name)
         {
-            if (t.IsAbstract)
-            {
-                Debug.LogWarning("View: field " + name + " has the abstract type " + t.Name);
-                return null;
-            }
             GameObject go = NewObject(values, name, owner);
             Component c = go.AddComponent(t);
-            FillComponent(c, values, depth, true);
+            FillFields(c, values, go);
             return c;
         }
 
-        static void FillPlain(object obj, JObject values, GameObject owner, int depth)
+        static void FillPlain(object obj, JObject values, GameObject owner)
         {
-            if (depth > MaxDepth) return;
-            HashSet<string> used = FillFields(obj, values, owner, depth);
-            foreach (JProperty p in values.Properties())
-                if (!used.Contains(p.Name)) Debug.LogWarning("View: " + obj.GetType().Name + " has no serialized field " + p.Name);
+            FillFields(obj, values, owner);
             if (obj is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
         }
 
-        static T Expect<T>(JToken token, string name) where T : JToken
-        {
-            return token as T ?? throw new FormatException("View: field " + name + " needs a JSON " + (typeof(T) == typeof(JArray) ? "array" : "object") + ", not " + token.Type);
-        }
-
-        /// <summary>A component type by simple (or full) name, from all loaded assemblies.</summary>
+        /// <summary>A component type by simple name, from all loaded assemblies.</summary>
         static Type FindComponentType(string name)
         {
-            if (s_Types.TryGetValue(name, out Type t)) return t;
-            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            if (assemblies.Length == s_AssemblyCount) return null;
-            s_AssemblyCount = assemblies.Length;
-            s_Types.Clear();
-            foreach (Assembly a in assemblies)
+            if (s_Types.Count == 0)
             {
-                Type[] types;
-                try { types = a.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { types = e.Types; }
-                foreach (Type type in types)
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    if (type == null || type.IsAbstract || type.IsGenericTypeDefinition || !typeof(Component).IsAssignableFrom(type)) continue;
-                    s_Types.TryAdd(type.Name, type);
-                    s_Types.TryAdd(type.FullName, type);
+                    foreach (Type type in a.GetTypes())
+                    {
+                        if (type.IsAbstract || type.IsGenericTypeDefinition || !typeof(Component).IsAssignableFrom(type)) continue;
+                        s_Types.TryAdd(type.Name, type);
+                    }
                 }
             }
-            return s_Types.TryGetValue(name, out t) ? t : null;
+            return s_Types[name];
         }
     }
 }
