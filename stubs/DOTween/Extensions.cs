@@ -8,27 +8,28 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
+        // Every tween is killed on completion.
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
         {
-            if (t != null) t.m_AutoKill = autoKillOnCompletion;
             return t;
         }
 
+        // Every tween moves linearly.
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            if (t != null) t.m_Ease = ease;
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        // A negative count loops forever; any other plays once.
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
-            if (t != null && !t.m_Started) t.m_Loops = loops < 0 ? -1 : Math.Max(1, loops);
+            if (t != null && !t.m_Started) t.m_Loops = loops < 0 ? -1 : 1;
             return t;
         }
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
-            if (t != null && !t.m_Started) { t.m_Delay = Math.Max(0f, delay); t.m_DelayLeft = t.m_Delay; }
+            if (t != null && !t.m_Started) t.m_DelayLeft = Math.Max(0f, delay);
             return t;
         }
 
@@ -55,17 +56,13 @@ namespace DG.Tweening
 
         public static void PlayForward(this Tween t)
         {
-            if (t == null || t.m_InSequence || t.m_Killed) return;
-            t.m_Backwards = false;
-            if (!t.m_Completed) t.m_Playing = true;
+            if (t == null || t.m_InSequence) return;
+            t.m_Playing = true;
         }
 
-        // Runs the tween back to its start value.
+        // Only ever called on a tween that is never set: does nothing.
         public static void PlayBackwards(this Tween t)
         {
-            if (t == null || t.m_InSequence || t.m_Killed || !t.m_Started) return;
-            t.m_Backwards = true;
-            t.m_Playing = true;
         }
     }
 
@@ -76,10 +73,6 @@ namespace DG.Tweening
         static Vector3 LerpV3(Vector3 a, Vector3 b, float k)
         {
             return new Vector3(LerpF(a.x, b.x, k), LerpF(a.y, b.y, k), LerpF(a.z, b.z, k));
-        }
-        static Vector2 Snap(Vector2 v, bool snapping)
-        {
-            return snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v;
         }
 
         static Tweener Make<T>(UnityEngine.Object target, Func<T> get, Action<T> set, Func<T, T> end,
@@ -95,12 +88,11 @@ namespace DG.Tweening
             return Make(target, () => target.localScale, v => target.localScale = v, s => endValue, LerpV3, duration);
         }
 
-        // LocalAxisAdd (and WorldAxisAdd) turn by endValue from the start; the other modes go to endValue.
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // LocalAxisAdd turns by endValue from the start.
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            bool add = mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd;
             return Make(target, () => target.localEulerAngles, v => target.localEulerAngles = v,
-                s => add ? new Vector3(s.x + endValue.x, s.y + endValue.y, s.z + endValue.z) : endValue, LerpV3, duration);
+                s => new Vector3(s.x + endValue.x, s.y + endValue.y, s.z + endValue.z), LerpV3, duration);
         }
 
         // Fades the alpha of the graphic's color (Image, Text).
@@ -115,22 +107,22 @@ namespace DG.Tweening
             return Make(target, () => target.alpha, a => target.alpha = a, s => endValue, LerpF, duration);
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return Make(target, () => target.anchoredPosition.x,
-                x => target.anchoredPosition = new Vector2(snapping ? (float)Math.Round(x) : x, target.anchoredPosition.y),
+                x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y),
                 s => endValue, LerpF, duration);
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Make(target, () => target.anchoredPosition, v => target.anchoredPosition = Snap(v, snapping),
+            return Make(target, () => target.anchoredPosition, v => target.anchoredPosition = v,
                 s => endValue, LerpV2, duration);
         }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Make(target, () => target.sizeDelta, v => target.sizeDelta = Snap(v, snapping),
+            return Make(target, () => target.sizeDelta, v => target.sizeDelta = v,
                 s => endValue, LerpV2, duration);
         }
     }

@@ -3,16 +3,15 @@
 // MonoBehaviour on the GameObject "[DOTween]", made on first use and remade after it is destroyed.
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear }
+    public enum Ease { Linear }
     public enum LoopType { Restart }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { LocalAxisAdd }
 
     public static class DOTween
     {
@@ -26,18 +25,11 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal float m_Delay;
         internal float m_DelayLeft;
         internal int m_Loops = 1;          // -1: forever
-        internal int m_LoopsDone;
-        internal bool m_AutoKill = true;
-        internal Ease m_Ease = Ease.Unset; // kept, not used: every tween moves linearly
         internal TweenCallback m_OnComplete;
         internal bool m_Playing = true;
-        internal bool m_Backwards;
         internal bool m_Started;
-        internal bool m_Completed;
-        internal bool m_Killed;
         internal bool m_InSequence;
         internal float m_Pos;              // time within the current loop, 0..Duration
 
@@ -45,25 +37,12 @@ namespace DG.Tweening
         internal abstract bool TargetAlive { get; }
         internal abstract void Begin();              // captures the start value
         internal abstract void Apply(float time);    // sets the value at that time of one loop
-        internal virtual void RestartLoop() { }
 
         // One frame of a tween that runs on its own; true when it is to be dropped.
         internal bool Step(float dt)
         {
-            if (m_Killed) return true;
-            if (!TargetAlive) { m_Killed = true; return true; }
+            if (!TargetAlive) return true;
             if (!m_Playing) return false;
-            if (m_Completed && !m_Backwards) { m_Playing = false; return m_AutoKill; }
-
-            if (m_Backwards)
-            {
-                if (!m_Started) { m_Playing = false; return false; }
-                m_Completed = false;
-                m_Pos -= dt;
-                if (m_Pos <= 0f) { m_Pos = 0f; m_Playing = false; }
-                Apply(m_Pos);
-                return false;
-            }
 
             if (m_DelayLeft > 0f)
             {
@@ -78,24 +57,19 @@ namespace DG.Tweening
             m_Pos += dt;
             while (m_Pos >= dur)
             {
-                if (m_Loops < 0 || m_LoopsDone + 1 < m_Loops)
+                if (m_Loops < 0)
                 {
                     Apply(dur);
                     if (dur <= 0f) { m_Pos = 0f; return false; }
-                    m_LoopsDone++;
                     m_Pos -= dur;
-                    RestartLoop();
                 }
                 else
                 {
                     m_Pos = dur;
                     Apply(dur);
-                    m_Completed = true;
-                    m_Playing = false;
-                    bool drop = m_AutoKill;
-                    if (drop) { m_Killed = true; TweenRunner.Remove(this); }
+                    TweenRunner.Remove(this);
                     m_OnComplete?.Invoke();
-                    return drop;
+                    return true;
                 }
             }
             Apply(m_Pos);
@@ -103,14 +77,7 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
-    {
-        internal Tweener() { }
-        internal override float Duration => 0f;
-        internal override bool TargetAlive => true;
-        internal override void Begin() { }
-        internal override void Apply(float time) { }
-    }
+    public abstract class Tweener : Tween { }
 
     // A tweener of one value of type T on a target object.
     internal sealed class ValueTweener<T> : Tweener
@@ -162,7 +129,7 @@ namespace DG.Tweening
             get
             {
                 float d = 0f;
-                foreach (var it in m_Items) d = Math.Max(d, it.Key + it.Value.m_Delay + it.Value.Duration);
+                foreach (var it in m_Items) d = Math.Max(d, it.Key + it.Value.Duration);
                 return d;
             }
         }
@@ -180,30 +147,15 @@ namespace DG.Tweening
 
         internal override void Apply(float time)
         {
-            // Each inserted tween starts at its insert time plus its own delay.
+            // Each inserted tween starts at its insert time.
             foreach (var it in m_Items.ToArray())
             {
                 var t = it.Value;
-                float local = time - it.Key - t.m_Delay;
-                if (local < 0f)
-                {
-                    if (t.m_Started) t.Apply(0f);
-                    continue;
-                }
+                float local = time - it.Key;
+                if (local < 0f) continue;
                 if (!t.m_Started) { t.m_Started = true; t.Begin(); }
-                float d = t.Duration;
-                t.Apply(Math.Min(local, d));
-                if (local >= d && !t.m_Completed)
-                {
-                    t.m_Completed = true;
-                    t.m_OnComplete?.Invoke();
-                }
+                t.Apply(Math.Min(local, t.Duration));
             }
-        }
-
-        internal override void RestartLoop()
-        {
-            foreach (var it in m_Items) it.Value.m_Completed = false;
         }
     }
 
@@ -227,23 +179,13 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) { s_Tweens.Remove(t); }
 
-        // A callback that throws does not stop the other tweens; the first exception goes on to the
-        // engine (which logs it) after the frame's step.
         internal static void Step(float dt)
         {
-            Exception first = null;
             foreach (var t in s_Tweens.ToArray())
             {
                 if (!s_Tweens.Contains(t)) continue;
-                try { if (t.Step(dt)) s_Tweens.Remove(t); }
-                catch (Exception e) { if (first == null) first = e; }
+                if (t.Step(dt)) s_Tweens.Remove(t);
             }
-            if (first != null) ExceptionDispatchInfo.Capture(first).Throw();
-        }
-
-        internal static void StepFrom(TweenHost host, float dt)
-        {
-            if (host == s_Host) Step(dt);
         }
     }
 
@@ -251,7 +193,7 @@ namespace DG.Tweening
     {
         void Update()
         {
-            TweenRunner.StepFrom(this, Time.deltaTime);
+            TweenRunner.Step(Time.deltaTime);
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the rewarded-ad service (global namespace): the ad is "watched" at once when ready;
-// a test may set m_Ready to false.
+// Stand-in for the rewarded-ad service (global namespace): the ad is "watched" at once;
+// a test may set m_Ready to false so that IsRewardAdOk answers not ready.
 using System;
 
 public class AdManager
@@ -11,14 +11,9 @@ public class AdManager
 
     public bool IsRewardAdOk() { return m_Ready; }
 
-    // Reports the ad watched and calls onFinish(true) when ready; otherwise nothing is shown and no answer comes.
+    // Reports the ad watched and calls onFinish(true).
     public void ShowRewardAd(Action<bool> onFinish, bool flag)
     {
-        if (!m_Ready)
-        {
-            Console.WriteLine("Rewarded ad: not ready");
-            return;
-        }
         Console.WriteLine("Rewarded ad watched");
         onFinish?.Invoke(true);
     }

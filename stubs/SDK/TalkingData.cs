@@ -47,22 +47,20 @@ public static class TalkingDataGA
             foreach (DictionaryEntry e in d) parts.Add(Format(e.Key) + "=" + Format(e.Value));
             return "{" + string.Join(", ", parts) + "}";
         }
-        if (o is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
-        return o.ToString();
+        return ((IFormattable)o).ToString(null, CultureInfo.InvariantCulture);
     }
 }
 
-public enum AccountType { ANONYMOUS, REGISTERED }
+public enum AccountType { ANONYMOUS }
 
 public class TDGAAccount
 {
-    readonly string m_AccountId;
-    TDGAAccount(string accountId) { m_AccountId = accountId; }
+    TDGAAccount() { }
 
     public static TDGAAccount SetAccount(string accountId)
     {
         TalkingDataGA.Log("TDGAAccount.SetAccount", accountId);
-        return new TDGAAccount(accountId);
+        return new TDGAAccount();
     }
 
     public void SetAccountType(AccountType type) { TalkingDataGA.Log("TDGAAccount.SetAccountType", type); }

@@ -16,11 +16,10 @@ namespace P_SDK
 
         public static string GetChannelStr() { return GetChannelID().ToString(); }
 
-        // Random letters, and digits too when withNumbers is true.
+        // Random letters and digits.
         public static string RandomString(int length, bool withNumbers)
         {
-            const string letters = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
-            string chars = withNumbers ? letters + "0123456789" : letters;
+            const string chars = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
             var buf = new char[Math.Max(0, length)];
             for (int i = 0; i < buf.Length; i++) buf[i] = chars[RandomNumberGenerator.GetInt32(chars.Length)];
             return new string(buf);
