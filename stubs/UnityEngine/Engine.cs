@@ -50,12 +50,12 @@ namespace UnityEngine
 
             foreach (MonoBehaviour mb in behaviours)
             {
-                if (!mb.m_Live || mb.m_Started || mb.m_Destroyed) continue;
+                if (!mb.m_Live || mb.m_Started) continue;
                 mb.m_Started = true;
                 if (Send(mb, "Start") is IEnumerator routine) StartCoroutine(mb, routine);
             }
             foreach (MonoBehaviour mb in behaviours)
-                if (mb.m_Live && mb.m_Started && !mb.m_Destroyed) Send(mb, "Update");
+                if (mb.m_Live && mb.m_Started) Send(mb, "Update");
 
             foreach (Coroutine co in s_Coroutines.ToArray()) Step(co);
             s_Coroutines.RemoveAll(co => co.m_Done);
@@ -63,7 +63,6 @@ namespace UnityEngine
             foreach (InvokeEntry inv in s_Invokes.ToArray())
             {
                 if (inv.Cancelled) continue;
-                if (inv.Owner.m_Destroyed) { inv.Cancelled = true; continue; }
                 if (s_Time + Eps < inv.Due) continue;
                 if (inv.Rate > 0f) inv.Due += inv.Rate; else inv.Cancelled = true;
                 Call(inv.Owner, inv.Method);
@@ -158,7 +157,7 @@ namespace UnityEngine
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (go.activeInHierarchy != active) return;
-                if (active) Activate(c); else Deactivate(c, true);
+                if (active) Activate(c); else Deactivate(c);
             }
             foreach (Transform child in go.transform.m_Children.ToArray())
                 if (child.m_GameObject.activeInHierarchy == active) Propagate(child.m_GameObject, active);
@@ -173,57 +172,40 @@ namespace UnityEngine
                 Send(c, "Awake");
                 if (c.m_Destroyed || !c.m_GameObject.activeInHierarchy) return;
             }
-            if (c is Behaviour b && b.enabled && !c.m_Live)
+            if (!c.m_Live)
             {
                 c.m_Live = true;
                 Send(c, "OnEnable");
             }
         }
 
-        internal static void Deactivate(Component c, bool stopCoroutines)
+        internal static void Deactivate(Component c)
         {
             if (c.m_Live)
             {
                 c.m_Live = false;
                 Send(c, "OnDisable");
             }
-            if (stopCoroutines && c is MonoBehaviour mb) StopCoroutines(mb);
+            if (c is MonoBehaviour mb) StopCoroutines(mb);
         }
 
-        internal static void Destroy(Object obj)
+        internal static void Destroy(GameObject go)
         {
-            if (obj == null) return;
-            if (obj is GameObject go)
+            if (go == null || go.m_Dying) return;
+            var all = new List<GameObject>();
+            Subtree(go, all);
+            foreach (GameObject g in all) g.m_Dying = true;
+            foreach (GameObject g in all)
+                foreach (Component c in g.m_Components.ToArray()) Deactivate(c);
+            foreach (GameObject g in all)
+                foreach (Component c in g.m_Components.ToArray())
+                    if (c.m_Awoken) Send(c, "OnDestroy");
+            go.transform.Detach();
+            foreach (GameObject g in all)
             {
-                if (go.m_Dying) return;
-                if (go.m_View != null) { Debug.LogError("Destroying assets is not permitted."); return; }
-                var all = new List<GameObject>();
-                Subtree(go, all);
-                foreach (GameObject g in all) g.m_Dying = true;
-                foreach (GameObject g in all)
-                    foreach (Component c in g.m_Components.ToArray()) Deactivate(c, true);
-                foreach (GameObject g in all)
-                    foreach (Component c in g.m_Components.ToArray())
-                        if (c.m_Awoken) Send(c, "OnDestroy");
-                go.transform.Detach();
-                foreach (GameObject g in all)
-                {
-                    g.m_Destroyed = true;
-                    foreach (Component c in g.m_Components) Kill(c);
-                }
+                g.m_Destroyed = true;
+                foreach (Component c in g.m_Components) Kill(c);
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed.");
-            }
-            else if (obj is Component comp)
-            {
-                Deactivate(comp, true);
-                if (comp.m_Awoken) Send(comp, "OnDestroy");
-                comp.m_GameObject.m_Components.Remove(comp);
-                Kill(comp);
-            }
-            else obj.m_Destroyed = true;
         }
 
         static void Kill(Component c)
@@ -269,12 +251,6 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
-            if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
-                return null;
-            }
             var co = new Coroutine { m_Owner = owner, m_Routine = routine };
             s_Coroutines.Add(co);
             Advance(co);
@@ -290,8 +266,6 @@ namespace UnityEngine
         static void Step(Coroutine co)
         {
             if (co.m_Done) return;
-            if (co.m_Owner.m_Destroyed) { co.m_Done = true; return; }
-            if (co.m_WaitFor != null && !co.m_WaitFor.m_Done) return;
             if (s_Frame < co.m_ResumeFrame || s_Time + Eps < co.m_ResumeAt) return;
             Advance(co);
         }
@@ -299,7 +273,6 @@ namespace UnityEngine
         /// <summary>Runs the routine to its next yield and works out when it goes on.</summary>
         static void Advance(Coroutine co)
         {
-            co.m_WaitFor = null;
             co.m_ResumeAt = 0;
             co.m_ResumeFrame = s_Frame + 1;   // anything else yielded (null, an int...) waits one frame
             bool more;
@@ -309,8 +282,6 @@ namespace UnityEngine
             if (co.m_Done) return;
             object y = co.m_Routine.Current;
             if (y is WaitForSeconds w) co.m_ResumeAt = s_Time + w.m_Seconds;
-            else if (y is Coroutine nested) co.m_WaitFor = nested;
-            else if (y is IEnumerator inner) co.m_WaitFor = StartCoroutine(co.m_Owner, inner);
         }
 
         // ---- invokes ----
@@ -318,11 +289,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
         {
             MethodInfo m = FindMethod(owner.GetType(), name);
-            if (m == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
-                return;
-            }
             s_Invokes.Add(new InvokeEntry { Owner = owner, Name = name, Method = m, Due = s_Time + time, Rate = rate });
         }
 

@@ -22,18 +22,14 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) { return !(x == y); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj); }
+        public static void Destroy(GameObject obj) { Engine.Destroy(obj); }
 
         public static GameObject Instantiate(GameObject original) { return ViewLoader.Instantiate(original, null); }
         public static GameObject Instantiate(GameObject original, Transform parent) { return ViewLoader.Instantiate(original, parent); }
-
-        /// <summary>The first component of type T on an active object of the scene, or null.</summary>
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -52,15 +48,10 @@ namespace UnityEngine
         internal GameObject m_GameObject;
 
         public GameObject gameObject { get { return m_GameObject; } }
-        public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
-        public override string name
-        {
-            get { return m_GameObject == null ? base.name : m_GameObject.name; }
-            set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
-        }
+        public Transform transform { get { return m_GameObject.transform; } }
+        public override string name { get { return m_GameObject.name; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 
         // Engine bookkeeping: Awake sent, OnEnable sent (without a later OnDisable), Start sent.
         internal bool m_Awoken, m_Live, m_Started;
@@ -68,48 +59,29 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (m_GameObject != null && m_GameObject.activeInHierarchy)
-                {
-                    if (value) Engine.Activate(this);
-                    else Engine.Deactivate(this, false);
-                }
-            }
-        }
+        public bool enabled { get; set; } = true;
     }
 
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
         internal bool m_Done;
-        internal Coroutine m_WaitFor;   // a nested coroutine that this one waits for
         internal double m_ResumeAt;     // scaled time (WaitForSeconds)
         internal int m_ResumeFrame;     // first frame in which it may go on
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour
+    public class Graphic : Component
     {
         public Color color = Color.white;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
@@ -26,12 +26,12 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Behaviour
+    public class Scrollbar : Component
     {
         public float size = 0.2f;
     }
 
-    public class InputField : Behaviour
+    public class InputField : Component
     {
         // A property, as in Unity, so that the Player can type into it (InputField.set_text).
         public string text { get; set; } = "";
