@@ -20,9 +20,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text ?? ""; }
+        public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
-        public override string ToString() { return text; }
     }
 
     public static class Resources
@@ -35,8 +34,8 @@ namespace UnityEngine
         /// path.wav, TextAsset from path.json or path.txt; null when there is no such file.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string key = systemTypeInstance.FullName + ":" + path.ToLowerInvariant();
-            if (s_Cache.TryGetValue(key, out Object cached) && cached != null) return cached;
+            string key = systemTypeInstance.FullName + ":" + path;
+            if (s_Cache.TryGetValue(key, out Object cached)) return cached;
             Object asset = null;
             string file;
             if (systemTypeInstance == typeof(GameObject) && (file = Find(path + ".json")) != null)
@@ -47,8 +46,8 @@ namespace UnityEngine
             else if (systemTypeInstance == typeof(Sprite) && (file = Find(path + ".png")) != null)
             {
                 byte[] b = File.ReadAllBytes(file);   // IHDR: width at 16, height at 20, big-endian
-                int w = b.Length >= 24 ? (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19] : 0;
-                int h = b.Length >= 24 ? (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23] : 0;
+                int w = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
+                int h = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
                 asset = new Sprite { name = Path.GetFileNameWithoutExtension(file), textureRect = new Rect(0f, 0f, w, h) };
             }
             else if (systemTypeInstance == typeof(AudioClip) && (file = Find(path + ".wav")) != null)
@@ -63,24 +62,11 @@ namespace UnityEngine
             return asset;
         }
 
-        /// <summary>The file under Resources/, matching names case-insensitively as Unity does.</summary>
+        /// <summary>The file under Resources/.</summary>
         static string Find(string relative)
         {
-            string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
-            string exact = Path.Combine(dir, relative);
-            if (File.Exists(exact)) return exact;
-            string[] parts = relative.Split('/', '\\');
-            for (int i = 0; i < parts.Length; i++)
-            {
-                if (!Directory.Exists(dir)) return null;
-                bool last = i == parts.Length - 1;
-                string match = null;
-                foreach (string p in last ? Directory.GetFiles(dir) : Directory.GetDirectories(dir))
-                    if (string.Equals(Path.GetFileName(p), parts[i], StringComparison.OrdinalIgnoreCase)) { match = p; break; }
-                if (match == null) return null;
-                dir = match;
-            }
-            return dir;
+            string exact = Path.Combine(AppContext.BaseDirectory, "Resources", relative);
+            return File.Exists(exact) ? exact : null;
         }
     }
 
@@ -91,8 +77,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class AudioSource : Behaviour
@@ -102,13 +87,12 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool isPlaying { get { return m_State == PlayState.playing && clip != null; } }
         internal string State { get { return m_State.ToString(); } }
 
         public void Play() { m_State = PlayState.playing; }
         public void Pause() { if (m_State == PlayState.playing) m_State = PlayState.paused; }
         public void UnPause() { if (m_State == PlayState.paused) m_State = PlayState.playing; }
-        public void PlayOneShot(AudioClip clip) { if (clip != null) Console.WriteLine("Sound: " + clip.name); }
+        public void PlayOneShot(AudioClip clip) { Console.WriteLine("Sound: " + clip.name); }
     }
 
     public static class Debug

@@ -2,7 +2,6 @@
 // Every transform is a RectTransform; position = parent.position + localPosition (no rotation
 // or scale).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,14 +15,7 @@ namespace UnityEngine
         internal Newtonsoft.Json.Linq.JObject m_View;    // set on a view template (Resources.Load)
         readonly RectTransform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         /// <summary>detached: not in the scene (a template, or a view being built).</summary>
         internal GameObject(string name, bool detached)
@@ -95,7 +87,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return m_Parent; } }
         public int childCount { get { return m_Children.Count; } }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
@@ -105,23 +97,16 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition; }
-            set { m_LocalPosition = m_Parent == null ? value : value - m_Parent.position; }
         }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             GameObject go = m_GameObject;
-            if (go.m_Destroyed || (ReferenceEquals(parent, m_Parent) && (parent is not null || go.m_InScene))) return;
-            for (Transform p = parent; p != null; p = p.m_Parent)
-                if (p == this) throw new InvalidOperationException("SetParent would make a loop");
-            Vector3 world = position;
+            if (go.m_Destroyed || (ReferenceEquals(parent, m_Parent) && parent is not null)) return;
             bool before = go.activeInHierarchy;
             Detach();
             if (parent == null) Engine.AddRoot(go);
             else { m_Parent = parent; parent.m_Children.Add(this); }
-            if (worldPositionStays) position = world;
             if (go.activeInHierarchy != before) Engine.Propagate(go, !before);
         }
 
@@ -135,11 +120,10 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { Move(int.MaxValue); }
         public void SetAsFirstSibling() { Move(0); }
-        public int GetSiblingIndex() { return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0; }
+        public int GetSiblingIndex() { return m_Parent.m_Children.IndexOf(this); }
 
         void Move(int index)
         {
-            if (m_Parent == null) { Engine.MoveRoot(m_GameObject, index); return; }
             m_Parent.m_Children.Remove(this);
             m_Parent.m_Children.Insert(Math.Min(index, m_Parent.m_Children.Count), this);
         }
