@@ -17,10 +17,6 @@ namespace HOF
         [SerializeField]
         List<GameObject> values = new List<GameObject>();
 
-        public void OnBeforeSerialize()
-        {
-        }
-
         public void OnAfterDeserialize()
         {
             Clear();

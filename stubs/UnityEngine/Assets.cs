@@ -70,7 +70,7 @@ namespace UnityEngine
         }
     }
 
-    public class CanvasGroup : Behaviour
+    public class CanvasGroup : Component
     {
         public float alpha = 1f;
     }
@@ -80,7 +80,7 @@ namespace UnityEngine
         public void Play() { }
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         enum PlayState { stopped, playing, paused }
         PlayState m_State;
@@ -98,7 +98,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message?.ToString() ?? "Null"); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + (message?.ToString() ?? "Null")); }
         public static void LogError(object message) { Console.WriteLine("Error: " + (message?.ToString() ?? "Null")); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
     }

@@ -121,12 +121,6 @@ namespace UnityEngine
         internal static void AddRoot(GameObject go) { go.m_InScene = true; s_Roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { s_Roots.Remove(go); go.m_InScene = false; }
 
-        internal static void MoveRoot(GameObject go, int index)
-        {
-            if (!s_Roots.Remove(go)) return;
-            s_Roots.Insert(Math.Min(index, s_Roots.Count), go);
-        }
-
         /// <summary>Every object active in the hierarchy, parents first (a snapshot).</summary>
         internal static List<GameObject> ActiveObjects()
         {

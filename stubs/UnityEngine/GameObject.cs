@@ -67,14 +67,6 @@ namespace UnityEngine
                 if (c is T t && !c.m_Destroyed) return t;
             return default(T);
         }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_Components)
-                if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
-            return null;
-        }
-
     }
 
     public class Transform : Component
@@ -155,5 +147,5 @@ namespace UnityEngine
         }
     }
 
-    public class Camera : Behaviour { }
+    public class Camera : Component { }
 }

@@ -3,7 +3,6 @@
 // driven by UnityEngine.Engine.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -57,11 +56,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_Live, m_Started;
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
     public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
@@ -95,7 +89,6 @@ namespace UnityEngine
 
     public interface ISerializationCallbackReceiver
     {
-        void OnBeforeSerialize();
         void OnAfterDeserialize();
     }
 }
