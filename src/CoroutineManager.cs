@@ -62,7 +62,10 @@ namespace HOF
 
         IEnumerator Delay(int Frame, Action Action)
         {
-            yield return Frame;
+            for (int i = 0; i < Frame; i++)
+            {
+                yield return null;
+            }
             Action();
         }
 

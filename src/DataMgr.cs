@@ -133,9 +133,9 @@ namespace HOF
 
         public static string GetString(string Key, string DefaultValue = "")
         {
-            string _Value = GameDataManager.GetData(Key, "");
+            string _Value = GameDataManager.GetData(Key, null);
             string Value = DefaultValue;
-            // DefaultValue is used only when GetData returns null; an empty stored text is
+            // DefaultValue is used only when the key was never saved; an empty stored text is
             // returned as it is.
             if (_Value != null)
             {

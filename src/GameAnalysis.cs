@@ -4,8 +4,8 @@
  * IAPManager, so each charge is reported as a request and, on success, as a completion under one
  * generated order id; the item and lottery helpers send single events. SetHXPoint turns a day
  * number and a progress key into numbered missions through OnBegin and OnCompleted, which both
- * send a "关卡任务" custom event. The current order id and the pending purchase callback are static
- * fields shared by all purchases.
+ * send a "关卡任务" custom event. The static fields hold the newest purchase's order id and
+ * callback; each purchase's IAP result uses its own.
  */
 using System;
 using System.Collections.Generic;
@@ -16,13 +16,13 @@ namespace HOF
     public static class GameAnalysis
     {
         /// <summary>
-        /// Order id of the purchase in progress; the IAP callback reads this field when it fires,
-        /// not a copy taken when the purchase started.
+        /// Order id of the newest purchase; each IAP callback uses the copy taken when its purchase
+        /// started.
         /// </summary>
         static string m_NowBuyOrderId = null;
         /// <summary>
-        /// Callback of the purchase in progress; it is cleared after the first IAP result, so a
-        /// later result for the same purchase does not call the caller again.
+        /// Callback of the newest purchase; each IAP callback clears its own caller's callback after
+        /// the first result, so a later result for the same purchase does not call it again.
         /// </summary>
         static Action<bool, string> OnPaySuccess;
         //设备上线初始化
@@ -62,6 +62,7 @@ namespace HOF
             // A GUID followed by P_SDK.Tools.RandomString(10, true) gives each purchase attempt
             // its own order id, which links the charge request to its success event.
             m_NowBuyOrderId = Guid.NewGuid().ToString() + P_SDK.Tools.RandomString(10, true);
+            var orderId = m_NowBuyOrderId;
             OnPaySuccess = paySuccess;
             // The request is reported before BuyProduct starts, so a purchase that fails or is
             // cancelled still appears as a request without a success.
@@ -72,12 +73,12 @@ namespace HOF
                 // both outcomes, with the product ID as text.
                 if (isSuss)
                 {
-                    OnChargeSuccess(m_NowBuyOrderId, ID);
+                    OnChargeSuccess(orderId, ID);
                 }
-                if (OnPaySuccess != null)
+                if (paySuccess != null)
                 {
                     paySuccess(isSuss, ID.ToString());
-                    OnPaySuccess = null;
+                    paySuccess = null;
                 }
 
             });
@@ -206,9 +207,10 @@ namespace HOF
         /// </summary>
         public static void OnBegin(string id)
         {
-            // Starting a mission only logs and sends the "关卡任务" custom event with a "开始任务:"
-            // prefix; unlike OnCompleted, TDGAMission is not called here.
+            // Like OnCompleted, a start is reported twice: to TDGAMission with the bare id, and as a
+            // "关卡任务" custom event with a "开始任务:" prefix.
             Debug.Log("开始任务:" + id);
+            TDGAMission.OnBegin(id);
             MissionEvent("开始任务:" + id);
         }
 
@@ -370,10 +372,9 @@ namespace HOF
                 }
                 else if (key == "M2_Room4")
                 {
-                    // Either "M2_Room4" or "SayChat2063" can report mission 18 complete;
-                    // "M2_Room4" also completes 17 with it.
+                    // "M2_Room4" completes 17 and begins 18, which "SayChat2063" completes.
                     OnCompleted("17");
-                    OnCompleted("18");
+                    OnBegin("18");
                 }
                 else if (key == "SayChat2063")
                 {

@@ -19,7 +19,7 @@ namespace HOF
             base.Open();
 
             List<string> names = new List<string>();
-            foreach (BookItemData item in GameDataManager.GetBooks())
+            foreach (BookItemData item in GameDataManager.GetBooks().FindAll(b => b.IsGet > 0))
             {
                 names.Add(item.Name);
             }

@@ -58,11 +58,11 @@ namespace HOF
             m_Text2.text = "成就收集(" + dwAh + "/" + totalAh + ")";
 
             int totalPh = 5;
-            int dwPh = GameDataManager.GetPhotos().Count;
+            int dwPh = GameDataManager.GetPhotos().FindAll(p => p.IsGet > 0).Count;
             m_Text3.text = "照片收集(" + dwPh + "/" + totalPh + ")";
 
             int totalDr = 7;
-            int dwDr = GameDataManager.GetBooks().Count;
+            int dwDr = GameDataManager.GetBooks().FindAll(b => b.IsGet > 0).Count;
             m_Text4.text = "日记收集(" + dwDr + "/" + totalDr + ")";
         }
 

@@ -43,27 +43,27 @@ public class DataTests : GameTest
         TalkingDataGA.Calls.Clear();
         GameAnalysis.SetHXPoint(key, day);
         return Calls.Replace("TalkingDataGA.OnEvent(关卡任务, {关卡任务=开始任务:", "+").Replace("TalkingDataGA.OnEvent(关卡任务, {关卡任务=结束任务:", "-")
-            .Replace("TDGAMission.OnCompleted(", "=").Replace("})", "").Replace(")", "").Replace("\n", " ");
+            .Replace("TDGAMission.OnBegin(", "^").Replace("TDGAMission.OnCompleted(", "=").Replace("})", "").Replace(")", "").Replace("\n", " ");
     }
 
     [Fact]
     public void Analysis_HXPoint_DayAndKeyToMissions()
     {
-        Assert.Equal("+1", Hx("ShowGuide", 0));
+        Assert.Equal("^1 +1", Hx("ShowGuide", 0));
         Assert.Equal("=1 -1", Hx("CloseGuide", 0));
-        Assert.Equal("+2", Hx("OpenLight", 1));
-        Assert.Equal("+11 +12", Hx("OpenLight", 2));
-        Assert.Equal("+19 +20 +21", Hx("OpenLight", 3));
-        Assert.Equal("=29 -29 +31", Hx("Room5", 3));
-        Assert.Equal("+45 +46", Hx("Room5", 4));
+        Assert.Equal("^2 +2", Hx("OpenLight", 1));
+        Assert.Equal("^11 +11 ^12 +12", Hx("OpenLight", 2));
+        Assert.Equal("^19 +19 ^20 +20 ^21 +21", Hx("OpenLight", 3));
+        Assert.Equal("=29 -29 ^31 +31", Hx("Room5", 3));
+        Assert.Equal("^45 +45 ^46 +46", Hx("Room5", 4));
         Assert.Equal("=41 -41", Hx("使用二极管", 3));
-        Assert.Equal("=47 -47 +48", Hx("使用二极管", 4));
+        Assert.Equal("=47 -47 ^48 +48", Hx("使用二极管", 4));
         Assert.Equal("=64 -64", Hx("Room7", 5));
-        Assert.Equal("+67", Hx("Room7", 6));
-        Assert.Equal("+59 +60 +61 +62 +63", Hx("Room6", 5));
-        Assert.Equal("+10 =10 -10", Hx("使用食物", 1));
-        Assert.Equal("+55 =54 -54", Hx("Combine_HOF_D4Key", 4));
-        Assert.Equal("=76 -76 +77 +78 +79 +80", Hx("门上密码锁", 7));
+        Assert.Equal("^67 +67", Hx("Room7", 6));
+        Assert.Equal("^59 +59 ^60 +60 ^61 +61 ^62 +62 ^63 +63", Hx("Room6", 5));
+        Assert.Equal("^10 +10 =10 -10", Hx("使用食物", 1));
+        Assert.Equal("^55 +55 =54 -54", Hx("Combine_HOF_D4Key", 4));
+        Assert.Equal("=76 -76 ^77 +77 ^78 +78 ^79 +79 ^80 +80", Hx("门上密码锁", 7));
         Assert.Equal("=80 -80", Hx("HandBloodPutOK", 7));
         Assert.Equal("", Hx("OpenLight", 8));
         Assert.Equal("", Hx("ShowGuide", 1));
@@ -108,8 +108,7 @@ public class DataTests : GameTest
         foreach (var (k, v) in new[] { ("abc", "abc"), ("e", ""), ("one", "1"), ("zero", "0"), ("f", "false") })
             SaveString(k, v);
         Assert.Equal((7, 7, 2.5f, 2.5f), (GetInt("abc", 7), GetInt("e", 7), GetFloat("abc", 2.5f), GetFloat("e", 2.5f)));
-        // A missing key reads "" (GetData's default), not GetString's.
-        Assert.Equal("", GetString("none", "d"));
+        Assert.Equal(("d", ""), (GetString("none", "d"), GetString("e", "d")));
         Assert.Equal(new[] { true, false, false }, new[] { "one", "zero", "none" }.Select(IsDo));
         Assert.Equal((false, true, true), (GetBool("zero", true), GetBool("none", true), GetBool("f")));
     }
@@ -153,6 +152,9 @@ public class DataTests : GameTest
         Assert.Equal(4, b);
         cm.DelayStart(0.5f, () => d = true);
         cm.DelayStart(3, () => f++);
+        Engine.Frame();
+        Engine.Frame();
+        Assert.Equal(0, f);
         Engine.Run(0.4f);
         Assert.False(d);
         Assert.Equal(1, f);

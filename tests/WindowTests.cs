@@ -239,8 +239,8 @@ public class WindowTests : GameTest
     public void End_Summary()
     {
         SaveSetting("Badge", "2,5");
-        SaveSetting("Photos", "HOF_Photo1|1|0");
-        SaveSetting("Books", "HOF_Diary1|1|0;HOF_Diary2|1|0");
+        SaveSetting("Photos", "HOF_Photo1|1|0;HOF_Photo2|0|1");
+        SaveSetting("Books", "HOF_Diary1|1|0;HOF_Diary2|1|0;HOF_Diary3|0|0");
         FileManager.WriteFile("SaveAchievement", JsonUtility.ToJson(new SerializationDictionary<string, string>(
             new Dictionary<string, string> { { "1", "1" }, { "2", "1" }, { "3", "1" }, { "4", "0" } })));
         Chapter(3);
@@ -350,7 +350,7 @@ public class WindowTests : GameTest
         Assert.Equal("成就收集(0/12)", a.m_CountText.text);
         Assert.StartsWith("1 初来乍到\n2 重见光明", a.m_ListText.text);
         Assert.Equal(0, AchievementDot);
-        SaveSetting("Books", "HOF_Diary1|1|0;HOF_Diary3|1|0");
+        SaveSetting("Books", "HOF_Diary1|1|0;HOF_Diary2|0|0;HOF_Diary3|1|0");
         DiaryDot = 1;
         Assert.Equal("HOF_Diary1\nHOF_Diary3", Window_Book.OpenWindow().m_ListText.text);
         Assert.Equal(0, DiaryDot);

@@ -91,5 +91,6 @@ public static class TDGAItem
 
 public static class TDGAMission
 {
+    public static void OnBegin(string missionId) { TalkingDataGA.Log("TDGAMission.OnBegin", missionId); }
     public static void OnCompleted(string missionId) { TalkingDataGA.Log("TDGAMission.OnCompleted", missionId); }
 }
