@@ -67,17 +67,17 @@ namespace HOF
             // The request is reported before BuyProduct starts, so a purchase that fails or is
             // cancelled still appears as a request without a success.
             OnChargeRequest(m_NowBuyOrderId, ID);
-            IAPManager.Instance.BuyProduct(ID, (isSuss, iAPItem) =>
+            IAPManager.Instance.BuyProduct(ID, (isSuccess, iAPItem) =>
             {
                 // Only a successful result reports OnChargeSuccess; the caller's callback gets
                 // both outcomes, with the product ID as text.
-                if (isSuss)
+                if (isSuccess)
                 {
                     OnChargeSuccess(orderId, ID);
                 }
                 if (paySuccess != null)
                 {
-                    paySuccess(isSuss, ID.ToString());
+                    paySuccess(isSuccess, ID.ToString());
                     paySuccess = null;
                 }
 
@@ -130,7 +130,7 @@ namespace HOF
             }
 
             //第一次购买++
-            if (!GameDataManager.GetSetttingData("FirstBuy" + iapItem.ID, false) && ID == 1)
+            if (!GameDataManager.GetSettingData("FirstBuy" + iapItem.ID, false) && ID == 1)
             {
                 // For product 1 only, when the setting FirstBuy plus the item ID is still false,
                 // CN_FirstBuyGiveNum is added; with 150 and a bonus of 50 the request reports 200.

@@ -100,7 +100,7 @@ namespace HOF
         /// <summary>
         /// "1" 为 true，"0" 为 false，其它（包括没有）为默认值
         /// </summary>
-        public static bool GetSetttingData(string key, bool defaultValue)
+        public static bool GetSettingData(string key, bool defaultValue)
         {
             if (m_SettingDic.TryGetValue(key, out string value))
             {
@@ -147,7 +147,7 @@ namespace HOF
 
         public static bool IsOpenSound
         {
-            get { return GetSetttingData("IsOpenSound", true); }
+            get { return GetSettingData("IsOpenSound", true); }
             set { SaveSettingBool("IsOpenSound", value); }
         }
 
@@ -165,22 +165,22 @@ namespace HOF
         /// </summary>
         public static bool IsAppraise
         {
-            get { return GetSetttingData("IsAppraise", false); }
+            get { return GetSettingData("IsAppraise", false); }
             set { SaveSettingBool("IsAppraise", value); }
         }
 
         /// <summary>
         /// 新手引导是否完成
         /// </summary>
-        public static bool IsGuidOK
+        public static bool IsGuideOK
         {
-            get { return GetSetttingData("IsGuidOK", false); }
+            get { return GetSettingData("IsGuidOK", false); }
             set { SaveSettingBool("IsGuidOK", value); }
         }
 
-        public static bool IsDubug
+        public static bool IsDebug
         {
-            get { return GetSetttingData("IsDubug", false); }
+            get { return GetSettingData("IsDubug", false); }
             set { SaveSettingBool("IsDubug", value); }
         }
 
@@ -378,7 +378,7 @@ namespace HOF
         /// <summary>
         /// 任一主线章节存档中该 key 为大于 0 的整数（回顾存档不算）
         /// </summary>
-        public static bool GetData_Original2(string key)
+        public static bool IsDoInAnyMission(string key)
         {
             for (int i = 0; i < MissionCount; i++)
             {

@@ -1,6 +1,6 @@
 /*
  * Pages shown one at a time. NextPage and PrePage move the current page within the first and last
- * page, show it, and report its index through SotpMoveCall.
+ * page, show it, and report its index through StopMoveCall.
  */
 using System;
 using UnityEngine;
@@ -14,7 +14,7 @@ namespace HOF
         /// <summary>
         /// 每次翻页后回调当前页索引
         /// </summary>
-        public Action<int> SotpMoveCall;
+        public Action<int> StopMoveCall;
 
         /// <summary>
         /// 当前页索引
@@ -47,7 +47,7 @@ namespace HOF
             // 限制在第一页和最后一页之间
             CurrentIndex = Math.Max(0, Math.Min(index, m_Pages.Length - 1));
             ShowPageView();
-            SotpMoveCall?.Invoke(CurrentIndex);
+            StopMoveCall?.Invoke(CurrentIndex);
         }
     }
 }

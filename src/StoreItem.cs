@@ -26,7 +26,7 @@ namespace HOF
             IAPItem item = IAPManager.Instance.GetIAPItemByID(m_ID);
             m_PriceText.text = item != null ? item.Price : "";
 
-            m_FirstBuyGo.SetActive(!GameDataManager.GetSetttingData("FirstBuy" + m_ID, false));
+            m_FirstBuyGo.SetActive(!GameDataManager.GetSettingData("FirstBuy" + m_ID, false));
             m_OfferGo.SetActive(GameDataManager.LuckyDoubleBuyTime > 0);
         }
 

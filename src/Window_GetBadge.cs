@@ -3,7 +3,7 @@
  * halo. After the intro animation, a prompt fades in and the player may tap. The tap (getBadge)
  * slides the medal tray in, flies the medal to its slot and stamps it with a sound and particles.
  * ShowEnd then slides the tray back, closes the window and invokes the caller's callback. m_index
- * links the flying medal to its tray slot, while canGet and isGeting make sure the chain runs only
+ * links the flying medal to its tray slot, while canGet and isGetting make sure the chain runs only
  * once per award.
  */
 using System.Collections.Generic;
@@ -33,7 +33,7 @@ namespace HOF
         private int m_index;
         private Action OnCloseCall;
 
-        private bool isGeting;
+        private bool isGetting;
 
         void Start()
         {
@@ -102,11 +102,11 @@ namespace HOF
 
         public void getBadge()
         {
-            // isGeting stays true until ShowEnd's final callback, so repeated taps during the
+            // isGetting stays true until ShowEnd's final callback, so repeated taps during the
             // chain do nothing.
-            if (canGet && !isGeting)
+            if (canGet && !isGetting)
             {
-                isGeting = true;
+                isGetting = true;
                 m_CGroup.alpha = 0;
 
                 // Slides the tray 519 units left over 0.3s so the target slot is in view.
@@ -163,7 +163,7 @@ namespace HOF
                     m_MaskGo.SetActive(false);
                     m_anim.gameObject.SetActive(false);
                     OnCloseCall?.Invoke();
-                    isGeting = false;
+                    isGetting = false;
                 });
             });
         }

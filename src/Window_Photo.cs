@@ -70,7 +70,7 @@ namespace HOF
             if (photoName.Count > 0)
             {
                 m_PageView.ShowPageView();
-                m_PageView.SotpMoveCall = StopMove;
+                m_PageView.StopMoveCall = StopMove;
             }
 
             // Zeroes GameDataManager.PhotoDot on every open.

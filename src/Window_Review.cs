@@ -43,7 +43,7 @@ namespace HOF
             int miss = Enum.GetNames(enm.GetType()).Length;
             for (int i = 0; i < miss; i++)
             {
-                bool flag = GameDataManager.GetData_Original2("M" + i + "_EndPuzzle");
+                bool flag = GameDataManager.IsDoInAnyMission("M" + i + "_EndPuzzle");
                 m_LvPassList.Add(flag);
             }           
 

@@ -180,7 +180,7 @@ namespace HOF
 			if (TouchCount > 100)
 			{
 				m_DebugGo.SetActive(true);
-				GameDataManager.IsDubug = true;
+				GameDataManager.IsDebug = true;
 			}
 		}
 
@@ -329,7 +329,7 @@ namespace HOF
         public void Btn_ClearData(int index)
 		{
 			// Removes one mission's save and bag files and its tips. Clearing mission 0 also
-			// resets IsGuidOK.
+			// resets IsGuideOK.
 			FileManager.DeleteFile("HOF_1_Mission" + index);
 			FileManager.DeleteFile("HOF_1_Mission" + index + "_Bag");
 			TipManager.Instance.ClearDataByMission(index);
@@ -338,7 +338,7 @@ namespace HOF
 
 			if (index == 0)
             {
-				GameDataManager.IsGuidOK = false;
+				GameDataManager.IsGuideOK = false;
 
 			}
         }

@@ -1,5 +1,5 @@
 /*
- * Shows the coin store. Each StoreItem reports purchases back through BuyPuoductCall, which looks
+ * Shows the coin store. Each StoreItem reports purchases back through BuyProductCall, which looks
  * up the coin amount for the product, applies the timed double offer and the first-purchase bonus,
  * and adds the result to GameDataManager.Gold. While LuckyDoubleBuyTime is positive, a
  * once-a-second countdown shows the offer banner; a purchase or a negative value ends it.
@@ -31,7 +31,7 @@ namespace HOF
 			{
 				// Every item reports to the same handler, which tells purchases apart by
 				// IAPItem.ID.
-				m_StoreItems[i].OnBuyCallBack = this.BuyPuoductCall;
+				m_StoreItems[i].OnBuyCallBack = this.BuyProductCall;
 			}
 		}
 
@@ -60,23 +60,23 @@ namespace HOF
             {
                 // Cancelling first stops a reopened store from stacking a second repeating
                 // countdown. The direct call fills the text at once instead of after one second.
-                CancelInvoke("StrarTimeDown");
-                InvokeRepeating("StrarTimeDown", 1.0f, 1.0f);
-                StrarTimeDown();
+                CancelInvoke("StartTimeDown");
+                InvokeRepeating("StartTimeDown", 1.0f, 1.0f);
+                StartTimeDown();
                 return;
             }
 
             m_OneBuyOneObj.SetActive(false);
 		}
 
-		void StrarTimeDown()
+		void StartTimeDown()
         {
             // A negative time means the offer is used or over: the timer stops, the banner hides
             // and the items refresh. The label shows LuckyDoubleBuyTime minus the current
             // Tools.Timestamp, so that value acts as an end time in the same units.
             if (GameDataManager.LuckyDoubleBuyTime < 0)
             {
-                CancelInvoke("StrarTimeDown");
+                CancelInvoke("StartTimeDown");
                 m_OneBuyOneObj.SetActive(false);
                 for (int i = 0; i < m_StoreItems.Length; i++)
                 {
@@ -97,9 +97,9 @@ namespace HOF
             m_GoldCount.text = GameDataManager.Gold.ToString();
         }
 
-        public void BuyPuoductCall(bool isSuss, IAPItem storeItem)
+        public void BuyProductCall(bool isSuccess, IAPItem storeItem)
         {
-            if (isSuss)
+            if (isSuccess)
             {
                 GameDataManager.SaveSetting("BuyItem", "1");
                 var item = storeItem;
@@ -142,7 +142,7 @@ namespace HOF
                     // only product 1 adds CN_FirstBuyGiveNum. The offer and the bonus stack:
                     // product 1 worth 100 coins, with a bonus of 20, during the offer gives 150 +
                     // 20 = 170.
-                    if (GameDataManager.GetSetttingData("FirstBuy" + item.ID, false) == false)
+                    if (GameDataManager.GetSettingData("FirstBuy" + item.ID, false) == false)
                     {
                         if (id == 1)
                         {

@@ -154,7 +154,7 @@ namespace HOF.Tests
             Assert.Equal((135, "135"), (G.Gold, store.m_GoldCount.text));
             Assert.Equal("购买成功", Floating);
             Assert.Contains(TalkingDataGA.Calls, c => c.StartsWith("TDGAVirtualCurrency.OnChargeSuccess("));
-            Assert.True(G.GetSetttingData("BuyItem", false) && AdManager.IsBuyAd);
+            Assert.True(G.GetSettingData("BuyItem", false) && AdManager.IsBuyAd);
             Assert.False(item.m_FirstBuyGo.activeSelf);
         }
 
@@ -176,7 +176,7 @@ namespace HOF.Tests
             Assert.Equal(5 + coins, G.Gold);
             Assert.Contains(TalkingDataGA.Calls, c => c.StartsWith("TDGAVirtualCurrency.OnChargeRequest(") && c.EndsWith(", " + coins + ", 其他)"));
             Assert.Equal(offer ? -1 : 0, G.LuckyDoubleBuyTime);
-            Assert.Equal(offer, G.GetSetttingData("LuckyDoubleBuyTime" + id, false));
+            Assert.Equal(offer, G.GetSettingData("LuckyDoubleBuyTime" + id, false));
             Assert.False(store.m_OneBuyOneObj.activeSelf);
             Assert.False(store.m_StoreItems[slot].m_FirstBuyGo.activeSelf);
         }
@@ -185,10 +185,10 @@ namespace HOF.Tests
         public void Buy_UnknownProductAddsNothing()
         {
             var store = Window_Store.OpenWindow();
-            Assert.Contains("Error: ------内购错误-------", TitleTests.Out(() => store.BuyPuoductCall(true, new IAPItem { ID = 9 })));
+            Assert.Contains("Error: ------内购错误-------", TitleTests.Out(() => store.BuyProductCall(true, new IAPItem { ID = 9 })));
             Assert.Equal(5, G.Gold);
             Assert.False(AdManager.IsBuyAd);
-            Assert.True(G.GetSetttingData("BuyItem", false));
+            Assert.True(G.GetSettingData("BuyItem", false));
             Assert.Null(Floating);
         }
 

@@ -71,7 +71,7 @@ namespace HOF.Tests
             for (int i = 0; i < 100; i++) Title.OnClickDebug();
             Assert.False(Title.m_DebugGo.activeSelf);
             Title.OnClickDebug();
-            Assert.True(Title.m_DebugGo.activeSelf && G.IsDubug);
+            Assert.True(Title.m_DebugGo.activeSelf && G.IsDebug);
         }
 
         [Theory]
@@ -115,16 +115,16 @@ namespace HOF.Tests
             Assert.Equal(0, G.LastMission);
             Assert.Equal("1", G.m_SettingDic["Mission0"]);
 
-            G.IsGuidOK = true;
+            G.IsGuideOK = true;
             SaveMission(1);
             File.WriteAllText(Path.Combine(m_SaveDir, "HOF_1_Mission1_Bag"), "");
             Window_Bag.OpenWindow();
             Title.Btn_ClearData(1);
             Assert.False(Saved("HOF_1_Mission1") || Saved("HOF_1_Mission1_Bag"));
             Assert.Null(Win<Window_Bag>(WindowName.Window_Bag));
-            Assert.True(G.IsGuidOK);
+            Assert.True(G.IsGuideOK);
             Title.Btn_ClearData(0);
-            Assert.False(G.IsGuidOK);
+            Assert.False(G.IsGuideOK);
 
             G.Gold = 50; G.Language = 2;
             File.WriteAllText(Path.Combine(m_SaveDir, "x"), "");
@@ -159,7 +159,7 @@ namespace HOF.Tests
             Title.Btn_OpenGift();
             Assert.Equal(55, G.Gold);
             Assert.Equal("兑换失败！", Floating);
-            Assert.False(G.GetSetttingData("BuyItem", false));
+            Assert.False(G.GetSettingData("BuyItem", false));
         }
 
         [Theory]
@@ -173,7 +173,7 @@ namespace HOF.Tests
             Norvario.SDK.ASCSDKInterface.Instance.OnGetGiftInfo(n, "", type);
             Assert.Equal(5 + n, G.Gold);
             Assert.Equal(msg, Floating);
-            Assert.True(G.GetSetttingData("BuyItem", false));
+            Assert.True(G.GetSettingData("BuyItem", false));
         }
 
         [Fact]
