@@ -4,8 +4,7 @@
  * IAPManager, so each charge is reported as a request and, on success, as a completion under one
  * generated order id; the item and lottery helpers send single events. SetHXPoint turns a day
  * number and a progress key into numbered missions through OnBegin and OnCompleted, which both
- * send a "关卡任务" custom event. The static fields hold the newest purchase's order id and
- * callback; each purchase's IAP result uses its own.
+ * send a "关卡任务" custom event.
  */
 using System;
 using System.Collections.Generic;
@@ -15,24 +14,13 @@ namespace HOF
 {
     public static class GameAnalysis
     {
-        /// <summary>
-        /// Order id of the newest purchase; each IAP callback uses the copy taken when its purchase
-        /// started.
-        /// </summary>
-        static string m_NowBuyOrderId = null;
-        /// <summary>
-        /// Callback of the newest purchase; each IAP callback clears its own caller's callback after
-        /// the first result, so a later result for the same purchase does not call it again.
-        /// </summary>
-        static Action<bool, string> OnPaySuccess;
         //设备上线初始化
         public static void Init()
         {
             //渠道
-            var strChannel = "";
             // The channel string comes from P_SDK and is passed to OnStart together with the app
             // id.
-            strChannel = P_SDK.Tools.GetChannelStr();
+            var strChannel = P_SDK.Tools.GetChannelStr();
             Debug.Log("------------渠道----------" + strChannel);
             TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", strChannel);
 
@@ -45,9 +33,9 @@ namespace HOF
         {
             // The account id is the TalkingData device id, marked anonymous, and the app version
             // from AndroidJavaClassMgr is passed as the game server.
-            var tdUserId = TDGAAccount.SetAccount(TalkingDataGA.GetDeviceId());
-            tdUserId.SetAccountType(AccountType.ANONYMOUS);
-            tdUserId.SetGameServer(AndroidJavaClassMgr.Instance.GetAppVer());
+            var tdAccount = TDGAAccount.SetAccount(TalkingDataGA.GetDeviceId());
+            tdAccount.SetAccountType(AccountType.ANONYMOUS);
+            tdAccount.SetGameServer(AndroidJavaClassMgr.Instance.GetAppVer());
             //金币
             CheckGoldNum();
         }
@@ -61,16 +49,15 @@ namespace HOF
         {
             // A GUID followed by P_SDK.Tools.RandomString(10, true) gives each purchase attempt
             // its own order id, which links the charge request to its success event.
-            m_NowBuyOrderId = Guid.NewGuid().ToString() + P_SDK.Tools.RandomString(10, true);
-            var orderId = m_NowBuyOrderId;
-            OnPaySuccess = paySuccess;
+            var orderId = Guid.NewGuid().ToString() + P_SDK.Tools.RandomString(10, true);
             // The request is reported before BuyProduct starts, so a purchase that fails or is
             // cancelled still appears as a request without a success.
-            OnChargeRequest(m_NowBuyOrderId, ID);
+            OnChargeRequest(orderId, ID);
             IAPManager.Instance.BuyProduct(ID, (isSuccess, iAPItem) =>
             {
                 // Only a successful result reports OnChargeSuccess; the caller's callback gets
-                // both outcomes, with the product ID as text.
+                // both outcomes, with the product ID as text, once: a later result for the same
+                // purchase does not call it again.
                 if (isSuccess)
                 {
                     OnChargeSuccess(orderId, ID);
@@ -170,9 +157,8 @@ namespace HOF
         public static void DownEvent(string name)
         {
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            string c_name1 = name;
-            dictionary.Add(c_name1, 1);
-            TalkingDataGA.OnEvent(c_name1, dictionary);
+            dictionary.Add(name, 1);
+            TalkingDataGA.OnEvent(name, dictionary);
         }
 
         /// <summary>
