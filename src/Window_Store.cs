@@ -88,8 +88,7 @@ namespace HOF
             {
                 m_OneBuyOneObj.SetActive(true);
             }
-            var str = Tools.FormatTime(GameDataManager.LuckyDoubleBuyTime - (int)Tools.Timestamp());
-            m_OneBuyOneTxt.text = str;
+            m_OneBuyOneTxt.text = Tools.FormatTime(GameDataManager.LuckyDoubleBuyTime - (int)Tools.Timestamp());
         }
 
         public void RefreshTotalGold()
@@ -97,12 +96,11 @@ namespace HOF
             m_GoldCount.text = GameDataManager.Gold.ToString();
         }
 
-        public void BuyProductCall(bool isSuccess, IAPItem storeItem)
+        public void BuyProductCall(bool isSuccess, IAPItem item)
         {
             if (isSuccess)
             {
                 GameDataManager.SaveSetting("BuyItem", "1");
-                var item = storeItem;
                 var num = IAPManager.Instance.GetBuyNumByID(item.ID);
 
                 // A negative amount logs an error and adds nothing. An amount of zero adds nothing
@@ -112,7 +110,6 @@ namespace HOF
                     Debug.LogError("------内购错误-------");
                     return;
                 }
-                var id = item.ID;
                 if (num > 0)
                 {
                     AdManager.IsBuyAd = true;
@@ -122,7 +119,7 @@ namespace HOF
                         // During the offer, product 1 gains half again using integer division (15
                         // becomes 22), and other products double (10 becomes 20). The offer is
                         // then spent for good.
-                        if (id == 1)
+                        if (item.ID == 1)
                         {
                             num += num / 2;
                         }
@@ -142,9 +139,9 @@ namespace HOF
                     // only product 1 adds CN_FirstBuyGiveNum. The offer and the bonus stack:
                     // product 1 worth 100 coins, with a bonus of 20, during the offer gives 150 +
                     // 20 = 170.
-                    if (GameDataManager.GetSettingData("FirstBuy" + item.ID, false) == false)
+                    if (!GameDataManager.GetSettingData("FirstBuy" + item.ID, false))
                     {
-                        if (id == 1)
+                        if (item.ID == 1)
                         {
                             num += item.CN_FirstBuyGiveNum;
                         }
@@ -155,10 +152,9 @@ namespace HOF
                         }
                     }
 
-                    int addGold = num;
-                    GameDataManager.Gold += addGold;
+                    GameDataManager.Gold += num;
 
-                    Debug.Log("------购买成功-------" + addGold);
+                    Debug.Log("------购买成功-------" + num);
                     UIRoot.Instance.ShowFloatingText("购买成功");
                     RefreshTotalGold();
                 }
