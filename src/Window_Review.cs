@@ -21,16 +21,9 @@ namespace HOF
     {
         public Image[] m_Images;
 
-        /// <summary>
-        /// Used only for its type, to count the MissionName values.
-        /// </summary>
-        MissionName enm;
-
-
         public override void Init(WindowName name)
         {
             base.Init(name);
-            enm = MissionName.Mission0;
         }
 
         public override void Open()
@@ -40,24 +33,23 @@ namespace HOF
             m_LvPassList.Clear();
             // One entry per MissionName value; m_Images is indexed alike, so it needs at least
             // that many elements.
-            int miss = Enum.GetNames(enm.GetType()).Length;
-            for (int i = 0; i < miss; i++)
+            int missionCount = Enum.GetNames(typeof(MissionName)).Length;
+            for (int i = 0; i < missionCount; i++)
             {
-                bool flag = GameDataManager.IsDoInAnyMission("M" + i + "_EndPuzzle");
-                m_LvPassList.Add(flag);
+                bool passed = GameDataManager.IsDoInAnyMission("M" + i + "_EndPuzzle");
+                m_LvPassList.Add(passed);
             }           
 
 
             for (int i = 0; i < m_LvPassList.Count; i++)
             {
-             var a  =  m_Images[i].GetComponent<Image>();
                 if (m_LvPassList[i])
                 {                   
-                    a.SetActive(true);
+                    m_Images[i].SetActive(true);
                 }
                 else
                 {
-                    a.SetActive(false);
+                    m_Images[i].SetActive(false);
                 }
             }
         }
@@ -76,21 +68,17 @@ namespace HOF
                 // Sets review mode and clears temporary badge data before any save is read.
                 GameDataManager.m_BadgeDataTemp.Clear();
 
-                string sname = "HOF_1_Mission";
-
-                sname = "Review_" + sname;
-
                 // Index 3, for example, gives the key Review_HOF_1_Mission3.
-                string key = sname + index;
+                string key = "Review_HOF_1_Mission" + index;
 
                 Dictionary<string, string> dic = new Dictionary<string, string>();
 
-                SerializationDictionary<string, string> m_Datas = null;
+                SerializationDictionary<string, string> datas = null;
                 #region 加载存档
                 //检测存档是否完整
                 try
                 {
-                    m_Datas = JsonUtility.FromJson<SerializationDictionary<string, string>>(FileManager.ReadFile(key));
+                    datas = JsonUtility.FromJson<SerializationDictionary<string, string>>(FileManager.ReadFile(key));
                 }
                 catch (Exception e)
                 {
@@ -98,18 +86,18 @@ namespace HOF
                     Debug.LogError("关卡存档损坏！" + e.ToString());
                 }
 
-                if (m_Datas != null)
+                if (datas != null)
                 {
-                    dic = m_Datas.ToDictionary();
+                    dic = datas.ToDictionary();
                 }
                 #endregion
 
-                string ss = "M" + index + "_EndPuzzle";
+                string endKey = "M" + index + "_EndPuzzle";
                 bool haveEnd = false;
-                if (dic != null && dic.TryGetValue(ss, out string check) && !string.IsNullOrEmpty(check))
+                if (dic != null && dic.TryGetValue(endKey, out string check) && !string.IsNullOrEmpty(check))
                 {
                     // Only the string "1" counts as finished.
-                    haveEnd = check == "1" ? true : false;
+                    haveEnd = check == "1";
                 }
 
 
@@ -153,15 +141,14 @@ namespace HOF
         {
             if (delete)
             {
-                string sname = "HOF_1_Mission";
-                sname = "Review_" + sname + index;
+                string sname = "Review_HOF_1_Mission" + index;
                 // Deletes the review save and its _Bag file, for example Review_HOF_1_Mission3 and
                 // Review_HOF_1_Mission3_Bag, then closes the bag window.
                 FileManager.DeleteFile(sname);
 
 
-                string pump = sname + "_Bag";
-                FileManager.DeleteFile(pump);
+                string bagName = sname + "_Bag";
+                FileManager.DeleteFile(bagName);
 
                 WindowManager.Instance.CloseWindow( WindowName.Window_Bag,true );
             }
