@@ -103,7 +103,7 @@ namespace HOF
             {
                 int _IntValue = 0;
                 int.TryParse(Value, out _IntValue);
-                _Value = _IntValue > 0 ? true : false;
+                _Value = _IntValue > 0;
             }
 
             return _Value;

@@ -75,22 +75,22 @@ namespace HOF
 		/// <returns>文件的文本内容。</returns>
 		public static string ReadFile(string FileName)
         {
-			string txt = Application.persistentDataPath + "//" + FileName;
+			string filePath = Application.persistentDataPath + "//" + FileName;
             // A missing file and a failed read both give an empty string, the same as an empty
             // file, so callers cannot tell these cases apart.
-            if (!File.Exists(txt))
+            if (!File.Exists(filePath))
             {
 				return string.Empty;
 			}
 
-			string ShowText = string.Empty;
+			string content = string.Empty;
 			try
 			{
-				using (FileStream fsRead = File.Open(txt, FileMode.Open, FileAccess.Read))
+				using (FileStream fsRead = File.Open(filePath, FileMode.Open, FileAccess.Read))
                 {
                     using (StreamReader streamReader = new StreamReader(fsRead, Encoding.UTF8))
                     {
-						ShowText = streamReader.ReadToEnd();
+						content = streamReader.ReadToEnd();
 					}
 				}
 			}
@@ -100,25 +100,25 @@ namespace HOF
 				return string.Empty;
 			}
 
-			return ShowText;
+			return content;
 		}
 
 		public static string ReadFileByPath(string path, string FileName)
 		{
-			string txt = path + "/" + FileName;
-			if (!File.Exists(txt))
+			string filePath = path + "/" + FileName;
+			if (!File.Exists(filePath))
 			{
 				return string.Empty;
 			}
 
-			string ShowText = string.Empty;
+			string content = string.Empty;
 			try
 			{
-				using (FileStream fsRead = File.Open(txt, FileMode.Open, FileAccess.Read))
+				using (FileStream fsRead = File.Open(filePath, FileMode.Open, FileAccess.Read))
 				{
 					using (StreamReader streamReader = new StreamReader(fsRead, Encoding.UTF8))
 					{
-						ShowText = streamReader.ReadToEnd();
+						content = streamReader.ReadToEnd();
 					}
 				}
 			}
@@ -128,7 +128,7 @@ namespace HOF
 				return string.Empty;
 			}
 
-			return ShowText;
+			return content;
 		}
 
 		/// <summary>
@@ -137,15 +137,15 @@ namespace HOF
 		/// <param name="FileName">文件名称。</param>
 		public static void DeleteFile(string FileName)
         {
-			string txt = Application.persistentDataPath + "/" + FileName;
+			string filePath = Application.persistentDataPath + "/" + FileName;
             // Deleting a file that does not exist does nothing; other failures are only logged.
-            if (!File.Exists(txt))
+            if (!File.Exists(filePath))
             {
 				return;
 			}
 			try
 			{
-				File.Delete(txt);
+				File.Delete(filePath);
 			}
 			catch (System.Exception e)
 			{

@@ -121,7 +121,7 @@ namespace HOF
             OpenCWOk();
         }
 
-        public void ShowCongratulation(Action m_SelectFinishCallBack)
+        public void ShowCongratulation(Action selectFinishCallBack)
         {
             m_CWTitleText.SetText(TextID.CongratulationTitle);
             m_CWContent.SetText(TextID.CongratulationContent);
@@ -140,8 +140,8 @@ namespace HOF
 
             // Cancel runs BackToStart and then the caller's callback. Yes opens the like URL and
             // then the whole cancel chain, so both answers end at the start screen and both call
-            // m_SelectFinishCallBack.
-            m_CancelCallback += m_SelectFinishCallBack;
+            // selectFinishCallBack.
+            m_CancelCallback += selectFinishCallBack;
 
             m_YesCallback += m_CancelCallback;
         }
@@ -213,7 +213,7 @@ namespace HOF
         public void ShowADConfirm(int Num)
         {
             m_CWTitleText.SetText(TextID.TrapedTitle);
-            m_CWContent.text = LanguageManager.GetText(106.ToString()).Replace("[num]", Num.ToString()); ;
+            m_CWContent.text = LanguageManager.GetText(106.ToString()).Replace("[num]", Num.ToString());
 
             // Leaves both callbacks null; the caller must assign them after this returns.
             OpenCWYesNo();

@@ -48,22 +48,22 @@ namespace HOF
             // Increments on every open, so each showing advances LastMission by one.
             GameDataManager.LastMission++;
 
-            List<string> l = GameDataManager.GetAllBadge();
+            List<string> badges = GameDataManager.GetAllBadge();
             // The medal, photo and diary totals are fixed at 7, 5 and 7. Only the achievement
             // total is read from AchievementMgr.
-            m_Text1.text = "勋章收集(" + l.Count + "/7)";
+            m_Text1.text = "勋章收集(" + badges.Count + "/7)";
 
-            int totalAh = AchievementMgr.Instance.GetAchieveList().Count;
-            int dwAh = AchievementMgr.Instance.GetAchieveOkCount();
-            m_Text2.text = "成就收集(" + dwAh + "/" + totalAh + ")";
+            int totalAchievements = AchievementMgr.Instance.GetAchieveList().Count;
+            int gotAchievements = AchievementMgr.Instance.GetAchieveOkCount();
+            m_Text2.text = "成就收集(" + gotAchievements + "/" + totalAchievements + ")";
 
-            int totalPh = 5;
-            int dwPh = GameDataManager.GetPhotos().FindAll(p => p.IsGet > 0).Count;
-            m_Text3.text = "照片收集(" + dwPh + "/" + totalPh + ")";
+            int totalPhotos = 5;
+            int gotPhotos = GameDataManager.GetPhotos().FindAll(p => p.IsGet > 0).Count;
+            m_Text3.text = "照片收集(" + gotPhotos + "/" + totalPhotos + ")";
 
-            int totalDr = 7;
-            int dwDr = GameDataManager.GetBooks().FindAll(b => b.IsGet > 0).Count;
-            m_Text4.text = "日记收集(" + dwDr + "/" + totalDr + ")";
+            int totalDiaries = 7;
+            int gotDiaries = GameDataManager.GetBooks().FindAll(b => b.IsGet > 0).Count;
+            m_Text4.text = "日记收集(" + gotDiaries + "/" + totalDiaries + ")";
         }
 
 
@@ -71,15 +71,15 @@ namespace HOF
         {
             m_MedalGo.SetActive(true);
 
-            List<string> l = GameDataManager.GetAllBadge();
+            List<string> badges = GameDataManager.GetAllBadge();
             // Badge ids are numeric strings starting at 2, and id n fills m_MedalImgs[n - 2]. For
             // example, ids "2" and "5" fill images 0 and 3 with Badge2 and Badge5. Ids that do not
             // parse are skipped.
-            l.Sort();
+            badges.Sort();
 
-            for (int i = 0; i < l.Count; i++)
+            for (int i = 0; i < badges.Count; i++)
             {
-                if (int.TryParse(l[i], out int index))
+                if (int.TryParse(badges[i], out int index))
                 {
                     m_MedalImgs[index - 2].SetSprite("Badge" + index);
                 }
@@ -93,11 +93,8 @@ namespace HOF
             for (int i = 0; i < m_MedalImgs.Length; i++)
             {
                 m_MedalImgs[i].SetActive(true);
-                var a =  m_MedalImgs[i].transform.DOScale(new Vector3(1f, 1f, 1f), 0.6f);
-                var b = m_MedalImgs[i].transform.DORotate(new Vector3(0, 360 * 3, 0), 0.6f, RotateMode.LocalAxisAdd);
-
-                seq.Insert(0.3f * i, a);
-                seq.Insert(0.3f * i, b);
+                seq.Insert(0.3f * i, m_MedalImgs[i].transform.DOScale(new Vector3(1f, 1f, 1f), 0.6f));
+                seq.Insert(0.3f * i, m_MedalImgs[i].transform.DORotate(new Vector3(0, 360 * 3, 0), 0.6f, RotateMode.LocalAxisAdd));
             }
             seq.OnComplete(() => 
             {
@@ -112,11 +109,11 @@ namespace HOF
         {
             m_AchievementGo.SetActive(true);
 
-            int totalAh = AchievementMgr.Instance.GetAchieveList().Count;
-            int dwAh = AchievementMgr.Instance.GetAchieveOkCount();
+            int totalAchievements = AchievementMgr.Instance.GetAchieveList().Count;
+            int gotAchievements = AchievementMgr.Instance.GetAchieveOkCount();
 
             // Bar size is achieved over total; 3 of 12 gives 0.25.
-            m_ScrollBar.size = (float)dwAh / (float)totalAh;            
+            m_ScrollBar.size = (float)gotAchievements / totalAchievements;            
         }
 
         private void ShowPhoto()
@@ -144,9 +141,7 @@ namespace HOF
             // the previous one.
             foreach (var item in m_PhotoItems)
             {
-                var a = item.Value.GetComponent<Image>().DOFade(1, 0.6f);
-
-                seq.Insert(0.3f * index, a);
+                seq.Insert(0.3f * index, item.Value.GetComponent<Image>().DOFade(1, 0.6f));
 
                 index++;
             }
@@ -182,9 +177,7 @@ namespace HOF
 
             foreach (var item in m_BookItems)
             {
-                var a = item.Value.GetComponent<Image>().DOFade(1, 0.6f);
-
-                seq.Insert(0.3f * index, a);
+                seq.Insert(0.3f * index, item.Value.GetComponent<Image>().DOFade(1, 0.6f));
 
                 index++;
             }

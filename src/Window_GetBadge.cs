@@ -47,10 +47,10 @@ namespace HOF
             base.Open();
 
             // Shows tray slots for badges already owned; id n maps to m_BadgeGos[n - 2].
-            List<string> l = GameDataManager.GetAllBadge();
-            for (int i = 0; i < l.Count; i++)
+            List<string> badges = GameDataManager.GetAllBadge();
+            for (int i = 0; i < badges.Count; i++)
             {
-                if (int.TryParse(l[i], out int index))
+                if (int.TryParse(badges[i], out int index))
                 {
                     m_BadgeGos[index - 2].SetActive(true);
                 }

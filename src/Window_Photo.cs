@@ -51,8 +51,8 @@ namespace HOF
         {
             base.Open();
 
-            // flag is cleared only when the first photo is owned.
-            bool flag = true;
+            // firstPhotoMissing is cleared only when the first photo is owned.
+            bool firstPhotoMissing = true;
 
             for (int i = 0; i < m_PhotoGo.Length; i++)
             {                
@@ -62,7 +62,7 @@ namespace HOF
 
                     if(i == 0)
                     {
-                        flag = false;
+                        firstPhotoMissing = false;
                     }
                 }
             }
@@ -76,7 +76,7 @@ namespace HOF
             // Zeroes GameDataManager.PhotoDot on every open.
             GameDataManager.PhotoDot = 0;
 
-            if(flag)
+            if(firstPhotoMissing)
             {
                 m_TipGo.SetActive(true);
             }
@@ -98,8 +98,8 @@ namespace HOF
                 m_GoldBtnGo.SetActive(false);
             }
 
-            // Refreshes the controls for the page last viewed. This runs after the flag branch, so
-            // it can override that branch's m_TipGo choice.
+            // Refreshes the controls for the page last viewed. This runs after the firstPhotoMissing
+            // branch, so it can override that branch's m_TipGo choice.
             StopMove(cIndex);
         }
 

@@ -163,7 +163,7 @@ namespace HOF
                 UIRoot.Instance.ShowBlack(1.0f, () =>
                 {
                     CloseWindow();
-                    var win = Window_Common.OpenWindow();
+                    Window_Common.OpenWindow();
                     Window_Bag.OpenWindow();
                     MissionManager.Instance.OpenMission(mn);
                     UIRoot.Instance.HideBlackEx(1.0f, null);
@@ -202,11 +202,11 @@ namespace HOF
 			// dictionary is cleared.
 			var isSound = GameDataManager.IsOpenSound;
 			FileManager.DeleteFile("Setting");
-			var vs = System.Enum.GetValues(typeof(MissionName));
+			var missions = System.Enum.GetValues(typeof(MissionName));
 
 			// Enum values are read as ints, so each mission number is cleared whatever its
 			// position in the enum.
-			foreach (int item in vs)
+			foreach (int item in missions)
 			{
 				GameDataManager.ClearMissionDatas(item);
 			}
@@ -314,13 +314,13 @@ namespace HOF
             var str = m_InputFieldLv.text;
             if (!string.IsNullOrEmpty(str))
             {
-				int a = 0;
-				// Text that doesn't parse leaves a at 0, so mission 0 starts. Negative numbers are
+				int level = 0;
+				// Text that doesn't parse leaves level at 0, so mission 0 starts. Negative numbers are
 				// ignored, and a number past the last mission leads to the restart dialog.
-				int.TryParse(str,out a);
-                if (a >= 0)
+				int.TryParse(str,out level);
+                if (level >= 0)
                 {
-                    GameDataManager.LastMission = a;
+                    GameDataManager.LastMission = level;
                     Btn_StartGame();
                 }
             }
