@@ -21,11 +21,6 @@ namespace HOF
     {
         public Image[] m_Images;
 
-        public override void Init(WindowName name)
-        {
-            base.Init(name);
-        }
-
         public override void Open()
         {
             base.Open();
